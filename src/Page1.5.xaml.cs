@@ -361,7 +361,6 @@ namespace CalraNex
                 source2 = ImageSource.FromFile("BotaoRadioSelecionado.png");
                 imagem.Source = source2;
                 posicaoNoJogo = opcao;
-                localSettings.SaveSettings("posicaoNoJogo", posicaoNoJogo.ToString());
             }
         }
 

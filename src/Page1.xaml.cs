@@ -88,6 +88,92 @@ namespace CalraNex
 		private string numeroPedraMortoAoPassar = "";
 
 		/// <summary>
+		/// Vale 1 quando a rodada foi ganha.
+		/// </summary>
+		private int ganhou;
+
+		/// <summary>
+		/// Vale 1 quando o tabuleiro fechou (nenhuma pedra encaixa mais).
+		/// </summary>
+		private int fechou;
+
+		/// <summary>
+		/// Vale 1 quando o jogador não tem pedra que encaixe e precisa passar a vez.
+		/// </summary>
+		private int passou;
+
+		/// <summary>
+		/// Lugar deste aparelho na mesa (1 a 4).
+		/// </summary>
+		private int posicaoNoJogo = 1;
+
+		/// <summary>
+		/// Lugar do jogador que tem a vez (1 a 4).
+		/// </summary>
+		private int jogadorDaVez = 1;
+
+		/// <summary>
+		/// Pontuação de cada jogador.
+		/// </summary>
+		private int player1, player2, player3, player4;
+
+		/// <summary>
+		/// Dizem se os jogadores 2, 3 e 4 estão na mesa.
+		/// </summary>
+		private Boolean configPlayer2, configPlayer3, configPlayer4;
+
+		/// <summary>
+		/// Quando verdadeiro, a próxima passada não é falada.
+		/// </summary>
+		private Boolean naoFalar;
+
+		/// <summary>
+		/// Quantidade de pedras compradas do morto na vez atual.
+		/// </summary>
+		private int qtdPedraMortoComprada;
+
+		private int indiceColunaMortoSelecionada;
+
+		private int indiceColunaPedraSelecionada;
+
+		/// <summary>
+		/// Pedra da mão escolhida para ser colocada no tabuleiro.
+		/// </summary>
+		private Image imagemPedraSelecionada;
+
+		/// <summary>
+		/// Imagens das vagas do tabuleiro (p00 a p54), da mão (imagemPedra1 a 28) e do morto (imagemMorto1 a 28).
+		/// </summary>
+		private List<Image> listaPedrasTabuleiro, listaPedras, listaMorto;
+
+		/// <summary>
+		/// Pedras ainda não jogadas; "" onde a pedra já está no tabuleiro.
+		/// </summary>
+		private List<string> listaFinalPedrasSelecionadas;
+
+		/// <summary>
+		/// As 28 pedras do jogo, dois números cada ("36"), na ordem das imagens Pedra1 a Pedra28.
+		/// </summary>
+		private List<string> listaFinalPedrasSelecionadas2;
+
+		private List<string> listaPedrasRandomicas;
+
+		/// <summary>
+		/// Código de cada vaga do tabuleiro na partida atual.
+		/// </summary>
+		private List<string> listaPedrasTabuleiroRandomicas;
+
+		/// <summary>
+		/// Código de cada imagem de pedra no tabuleiro ("P5H36") na partida atual.
+		/// </summary>
+		private Dictionary<string, string> listaMiniPedras;
+
+		/// <summary>
+		/// Código de cada pedra comprada do morto na partida atual.
+		/// </summary>
+		private Dictionary<string, string> listaNumeroPedraEFakeNumeroPedra;
+
+		/// <summary>
 		/// Construtor da página, no qual eu ajusto todos os eventos, serviços, variáveis, etc.
 		/// </summary>
 		public Page1()
