@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
+using System.Xml.Linq;
 using Xamarin.Forms;
 
 namespace CalraNex
@@ -83,12 +85,156 @@ namespace CalraNex
 			indiceColunaPedraSelecionada = Grid.GetColumn(imagem);
 		}
 
+		/// <summary>
+		/// Desmarca as pedras do morto selecionadas (ClassId "1" + número).
+		/// </summary>
 		private void LimpaAzulMorto()
 		{
+			foreach (Image morto in listaMorto)
+			{
+				if (morto.ClassId != null && morto.ClassId.StartsWith("1"))
+				{
+					morto.Source = ImageSource.FromFile("ImagemMorto.png");
+					morto.ClassId = "0" + morto.ClassId.Substring(1);
+				}
+			}
 		}
 
+		/// <summary>
+		/// Dá as cartas do jogo "numeroJogo" + 1: sorteado aqui quando se joga sozinho, lido de
+		/// DominoesSOLO.txt quando vários jogam, para que todos tenham o mesmo jogo.
+		/// </summary>
 		private void GeraNovaPartida()
 		{
+			int numeroJogo = 1;
+			if (localSettings.GetSettings("numeroJogo") != null)
+			{
+				numeroJogo = int.Parse(localSettings.GetSettings("numeroJogo").ToString()) + 1;
+			}
+			localSettings.SaveSettings("numeroJogo", numeroJogo.ToString());
+			LabelNumberGame.Text = "Game" + numeroJogo.ToString();
+
+			XElement jogo = XElement.Parse(GeraJogo(numeroJogo, new Random()));
+			CarregaCodigos(jogo);
+
+			// A mão deste jogador nas primeiras colunas e o morto no gridMorto.
+			List<string> mao = jogo.Elements("player").First(j => (string)j.Attribute("num") == posicaoNoJogo.ToString()).Elements("p").Select(p => (string)p.Attribute("num")).ToList();
+			List<string> morto = jogo.Element("morto").Elements("p").Select(p => (string)p.Attribute("num")).ToList();
+			for (int i = 0; i < mao.Count; i++)
+			{
+				listaPedras[i].Source = ImageSource.FromFile("Pedra" + mao[i] + ".png");
+				listaPedras[i].ClassId = "0" + mao[i];
+			}
+			for (int i = 0; i < morto.Count; i++)
+			{
+				listaMorto[i].Source = ImageSource.FromFile("ImagemMorto.png");
+				listaMorto[i].ClassId = "0" + morto[i];
+			}
+			listaFinalPedrasSelecionadas = new List<string>(listaFinalPedrasSelecionadas2);
+			listaPedrasTabuleiro[0].ClassId = "";
+			imagemPedraSelecionada = null;
+
+			ganhou = 0;
+			fechou = 0;
+			passou = 0;
+			jogadorDaVez = 1;
+			ButtonMapaPlayers.Source = ImageSource.FromFile("MapaPlayers1.png");
+
+			localSettings.SaveSettings("pedrasNaMao", string.Join(";", mao));
+			localSettings.SaveSettings("pedrasNoMorto", string.Join(";", morto));
+			localSettings.SaveSettings("pedrasNoMorto2", localSettings.GetSettings("pedrasNoMorto"));
+			localSettings.SaveSettings("pedrasNoTabuleiro", "");
+			localSettings.SaveSettings("pedrasNoTabuleiro2", "");
+			localSettings.SaveSettings("vagasNoTabuleiro", "");
+			localSettings.SaveSettings("vagasNoTabuleiro2", "");
+			localSettings.SaveSettings("jogadorDaVez", jogadorDaVez.ToString());
+			localSettings.SaveSettings("terminado", "0");
+			localSettings.SaveSettings("listaFinalPedrasSelecionadas", string.Join(";", listaFinalPedrasSelecionadas));
+		}
+
+		/// <summary>
+		/// Sorteia um jogo no formato de DominoesSOLO.txt: sete pedras a cada jogador, o resto no
+		/// morto, e os códigos das vagas do tabuleiro, das miniPedras e das pedras do morto (npmp).
+		/// Só usa o que TabelaCaracteres sabe criptografar.
+		/// </summary>
+		private string GeraJogo(int numeroJogo, Random random)
+		{
+			List<int> pedras = Enumerable.Range(1, 28).OrderBy(p => random.Next()).ToList();
+			List<int> codigosTabuleiro = Enumerable.Range(10, 90).OrderBy(c => random.Next()).Take(55).ToList();
+			List<int> codigosMini = Enumerable.Range(1, 99).OrderBy(c => random.Next()).Take(ChavesMiniPedras().Count).ToList();
+			List<int> codigosMorto = codigosMini.Where(c => c > 9).Take(28).ToList();
+
+			StringBuilder xml = new StringBuilder("<jogo num='" + numeroJogo + "'>");
+			for (int jogador = 1; jogador <= configQtdJogadores; jogador++)
+			{
+				xml.Append("<player num='" + jogador + "'>");
+				foreach (int pedra in pedras.Skip((jogador - 1) * 7).Take(7))
+				{
+					xml.Append("<p num='" + pedra + "'/>");
+				}
+				xml.Append("</player>");
+			}
+			xml.Append("<morto>");
+			foreach (int pedra in pedras.Skip(configQtdJogadores * 7))
+			{
+				xml.Append("<p num='" + pedra + "'/>");
+			}
+			xml.Append("</morto><tabuleiro>");
+			foreach (int codigo in codigosTabuleiro)
+			{
+				xml.Append("<p rnd='" + codigo + "'/>");
+			}
+			xml.Append("</tabuleiro><miniPedras>");
+			foreach (int codigo in codigosMini)
+			{
+				xml.Append("<p rnd='" + codigo + "'/>");
+			}
+			xml.Append("</miniPedras><npmp >");
+			for (int pedra = 1; pedra <= 28; pedra++)
+			{
+				xml.Append("<p num='" + pedra + "' rnd='" + codigosMorto[pedra - 1] + "'/>");
+			}
+			xml.Append("</npmp ></jogo>");
+			return xml.ToString();
+		}
+
+		/// <summary>
+		/// Lê os códigos de um jogo: vaga do tabuleiro (índice) → código, imagem de pedra no
+		/// tabuleiro → código (na ordem de ChavesMiniPedras) e número da pedra → código do morto.
+		/// </summary>
+		private void CarregaCodigos(XElement jogo)
+		{
+			listaPedrasTabuleiroRandomicas = jogo.Element("tabuleiro").Elements("p").Select(p => (string)p.Attribute("rnd")).ToList();
+			List<string> chaves = ChavesMiniPedras();
+			List<string> codigos = jogo.Element("miniPedras").Elements("p").Select(p => (string)p.Attribute("rnd")).ToList();
+			listaMiniPedras = new Dictionary<string, string>();
+			for (int i = 0; i < chaves.Count; i++)
+			{
+				listaMiniPedras.Add(chaves[i], codigos[i]);
+			}
+			listaNumeroPedraEFakeNumeroPedra = jogo.Element("npmp").Elements("p").ToDictionary(p => (string)p.Attribute("num"), p => (string)p.Attribute("rnd"));
+		}
+
+		/// <summary>
+		/// Toda imagem que p00_Tapped pode pôr no tabuleiro: "P" + número da pedra + H ou V + os
+		/// dois números em qualquer ordem ("P5H36", "P5H63").
+		/// </summary>
+		private List<string> ChavesMiniPedras()
+		{
+			List<string> chaves = new List<string>();
+			for (int n = 1; n <= 28; n++)
+			{
+				string pedra = listaFinalPedrasSelecionadas2[n - 1];
+				foreach (string orientacao in new[] { "H", "V" })
+				{
+					chaves.Add("P" + n + orientacao + pedra);
+					if (pedra[0] != pedra[1])
+					{
+						chaves.Add("P" + n + orientacao + pedra[1] + pedra[0]);
+					}
+				}
+			}
+			return chaves;
 		}
 
 		private void Configurar()

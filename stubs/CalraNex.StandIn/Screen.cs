@@ -122,13 +122,40 @@ namespace CalraNex.StandIn
                 && grade.ColumnDefinitions[coluna].Width.IsAbsolute && grade.ColumnDefinitions[coluna].Width.Value == 0);
         }
 
+        /// <summary>
+        /// The image file, and for a hand tile the pips its art shows: tiles 1 to 28 are the
+        /// double-six set in order (0-0, 0-1, ..., 0-6, 1-1, ..., 6-6).
+        /// </summary>
+        static string Art(string arquivo)
+        {
+            var numero = System.Text.RegularExpressions.Regex.Match(arquivo ?? "-", @"^Pedra(\d+)\.png$");
+            if (!numero.Success)
+            {
+                return arquivo ?? "-";
+            }
+            int n = int.Parse(numero.Groups[1].Value);
+            for (int a = 0; a <= 6; a++)
+            {
+                for (int b = a; b <= 6; b++)
+                {
+                    if (--n == 0)
+                    {
+                        return arquivo + " (" + a + "-" + b + ")";
+                    }
+                }
+            }
+            return arquivo;
+        }
+
         void Show(Element elemento)
         {
             if (elemento is VisualElement visual && !IsShown(visual))
             {
                 return;
             }
-            if (names.TryGetValue(elemento, out string nome) || elemento is MyBanner)
+            // An image with no file shows nothing.
+            bool vazia = elemento is Image semArte && semArte.Source == null;
+            if ((names.TryGetValue(elemento, out string nome) || elemento is MyBanner) && !vazia)
             {
                 string texto = nome ?? "MyBanner (ad)";
                 if (elemento is Label label)
@@ -141,15 +168,11 @@ namespace CalraNex.StandIn
                 }
                 if (elemento is Image imagem)
                 {
-                    texto += " " + ((imagem.Source as FileImageSource)?.File ?? "-");
+                    texto += " " + Art((imagem.Source as FileImageSource)?.File);
                 }
                 if (elemento is VisualElement escalado && escalado.Scale != 1)
                 {
                     texto += " scale " + escalado.Scale.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
-                }
-                if (elemento.ClassId != null)
-                {
-                    texto += " [" + elemento.ClassId + "]";
                 }
                 phone.Output.WriteLine(texto);
             }

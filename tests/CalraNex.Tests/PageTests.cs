@@ -14,10 +14,9 @@ namespace CalraNex.Tests
             string shown = phone.Run("show");
 
             Assert.Contains("MyBanner (ad)", shown);
-            Assert.Contains("imagemPedra7", shown);
-            Assert.DoesNotContain("imagemPedra8", shown);
-            Assert.Contains("imagemMorto21", shown);
-            Assert.DoesNotContain("p00", shown);
+            Assert.Contains("gridPedrasPrincipal", shown);
+            Assert.Contains("gridMorto", shown);
+            Assert.DoesNotContain("painelTabuleiro", shown);
             Assert.Contains("imagemPedra1 is hidden", phone.Run("tap imagemMesa", "tap imagemPedra1"));
         }
 

@@ -1,0 +1,190 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using CalraNex.StandIn;
+using Xamarin.Forms;
+using Xunit;
+
+namespace CalraNex.Tests
+{
+    public class SoloGameTests
+    {
+        /// <summary>
+        /// The pips of tile n: the double-six set in order, 0-0, 0-1, ..., 6-6.
+        /// </summary>
+        static string Pips(int n) => Enumerable.Range(0, 7).SelectMany(a => Enumerable.Range(a, 7 - a).Select(b => a + "" + b)).ElementAt(n - 1);
+
+        static int Tile(string pips) => Enumerable.Range(1, 28).First(n => Pips(n) == pips || Pips(n) == new string(pips.Reverse().ToArray()));
+
+        static int Number(Image image) => int.Parse(image.ClassId.Substring(1));
+
+        static Phone NewGame()
+        {
+            Phone phone = TestPhone.Start();
+            phone.Run("tap ButtonConfigScore", "tap buttonNewGame", "Yes");
+            return phone;
+        }
+
+        /// <summary>
+        /// Puts tile n in hand column (1-based), as a deal would.
+        /// </summary>
+        static void Deal(Phone phone, int column, int n)
+        {
+            phone.Get<Image>("imagemPedra" + column).Source = "Pedra" + n + ".png";
+            phone.Get<Image>("imagemPedra" + column).ClassId = "0" + n;
+        }
+
+        static void EmptyHandFrom(Phone phone, int column)
+        {
+            for (int c = column; c <= 7; c++)
+            {
+                phone.Get<Image>("imagemPedra" + c).Source = null;
+            }
+        }
+
+        /// <summary>
+        /// Plays hand tile 1 as the opening tile and returns its pips.
+        /// </summary>
+        static string Open(Phone phone)
+        {
+            string pips = Pips(Number(phone.Get<Image>("imagemPedra1")));
+            phone.Run("tap imagemPedra1", "tap imagemMesa", "tap p00", "tap voltarDaMesa");
+            return pips;
+        }
+
+        /// <summary>
+        /// A tile whose pips are neither of the given ones.
+        /// </summary>
+        static int Unfitting(string pips) => Enumerable.Range(1, 28).First(n => !Pips(n).Intersect(pips).Any());
+
+        [Fact]
+        public void NewGameDealsSevenTilesAndTwentyOneToTheBoneyard()
+        {
+            Phone phone = NewGame();
+
+            var hand = Enumerable.Range(1, 28).Select(c => phone.Get<Image>("imagemPedra" + c)).Where(i => i.Source != null).Select(Number).ToList();
+            var boneyard = Enumerable.Range(1, 28).Select(c => phone.Get<Image>("imagemMorto" + c)).Where(i => i.Source != null).Select(Number).ToList();
+            Assert.Equal(7, hand.Count);
+            Assert.Equal(21, boneyard.Count);
+            Assert.Equal(Enumerable.Range(1, 28), hand.Concat(boneyard).OrderBy(n => n));
+            Assert.Equal("Game1", phone.Get<Label>("LabelNumberGame").Text);
+            Assert.Equal("", phone.Get<Image>("p00").ClassId);
+            phone.Run("tap ButtonConfigScore", "tap buttonNewGame", "Yes");
+            Assert.Equal("Game2", phone.Get<Label>("LabelNumberGame").Text);
+        }
+
+        [Fact]
+        public void TheOpeningTileAndAMatchingTileArePlacedWithTheirMoveCodes()
+        {
+            Phone phone = NewGame();
+            int opening = Number(phone.Get<Image>("imagemPedra1"));
+            string pips = Open(phone);
+            Assert.Equal("P" + opening + "H" + pips + ".png", phone.Source("p00"));
+            string openingCode = phone.Get<Label>("textBoxJogada1").Text;
+            Assert.Matches("^[1-9][0-9]?[0-9]{2}$", openingCode);
+
+            // Slot p01 needs the opening tile's second pip.
+            int matching = Enumerable.Range(1, 28).First(n => n != opening && Pips(n).Contains(pips[1]));
+            Deal(phone, 2, matching);
+            string other = Pips(matching)[0] == pips[1] ? Pips(matching).Substring(1) : Pips(matching).Substring(0, 1);
+            phone.Run("tap imagemPedra2", "tap imagemMesa", "tap p01");
+
+            Assert.Equal("P" + matching + "H" + pips[1] + other + ".png", phone.Source("p01"));
+            Assert.Equal("PHPosicao.png", phone.Source("p02"));
+            Assert.Equal(other, phone.Get<Image>("p02").ClassId);
+            Assert.Matches("^[1-9][0-9]?[0-9]{2}$", phone.Get<Label>("textBoxJogada1").Text);
+            Assert.NotEqual(openingCode, phone.Get<Label>("textBoxJogada1").Text);
+            Assert.Equal(openingCode, phone.Get<Label>("textBoxJogada1Penultima").Text);
+        }
+
+        [Fact]
+        public void AnEmptyHandWins()
+        {
+            Phone phone = NewGame();
+            EmptyHandFrom(phone, 2);
+
+            string printed = phone.Run("tap imagemPedra1", "tap imagemMesa", "tap p00");
+
+            Assert.Contains("speech: Domino", printed);
+            Assert.StartsWith("W", phone.Get<Label>("textBoxJogada1").Text);
+            Assert.Equal("1", phone.Get<Label>("textBlockScorePlayer1").Text);
+            Assert.Null(phone.Source("p01"));
+        }
+
+        [Fact]
+        public void ABoardThatNoUnplayedTileFitsIsBlocked()
+        {
+            Phone phone = NewGame();
+            string pips = Pips(Number(phone.Get<Image>("imagemPedra1")));
+            var unplayed = (List<string>)typeof(Page1).GetField("listaFinalPedrasSelecionadas", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(phone.Page);
+            for (int i = 0; i < 28; i++)
+            {
+                unplayed[i] = i + 1 == Unfitting(pips) || Pips(i + 1) == pips ? unplayed[i] : "";
+            }
+
+            Open(phone);
+
+            Assert.StartsWith("B", phone.Get<Label>("textBoxJogada1").Text);
+            Assert.Equal("-1", phone.Get<Label>("textBlockScorePlayer1").Text);
+            phone.Run("tap imagemPedra2");
+            Assert.StartsWith("0", phone.Get<Image>("imagemPedra2").ClassId);
+        }
+
+        [Fact]
+        public void ATileIsDrawnFromTheBoneyardOnlyWhenNoHandTileFits()
+        {
+            Phone phone = NewGame();
+            string pips = Open(phone);
+            int column = Enumerable.Range(1, 21).First(c => Pips(Number(phone.Get<Image>("imagemMorto" + c))).Intersect(pips).Any());
+            int drawn = Number(phone.Get<Image>("imagemMorto" + column));
+
+            // A fitting tile in hand keeps the draw button hidden.
+            Deal(phone, 2, Tile(pips.Substring(0, 1) + pips.Substring(0, 1)));
+            EmptyHandFrom(phone, 3);
+            phone.Run("tap imagemMorto" + column);
+            Assert.Equal("ImagemMortoSelecionado.png", phone.Source("imagemMorto" + column));
+            Assert.False(phone.Get<Image>("imagemConfirmaMorto").IsVisible);
+            phone.Run("tap imagemMorto" + column);
+            Assert.Equal("ImagemMorto.png", phone.Source("imagemMorto" + column));
+
+            Deal(phone, 2, Unfitting(pips));
+            phone.Run("tap imagemMorto" + column, "tap imagemConfirmaMorto");
+
+            Assert.Equal("Pedra" + drawn + ".png", phone.Source("imagemPedra1"));
+            Assert.Null(phone.Source("imagemMorto" + column));
+            Assert.Contains("imagemMorto" + column + " is hidden", phone.Run("tap imagemMorto" + column));
+            Assert.Equal("0", phone.Get<Label>("textBlockScorePlayer1").Text);
+        }
+
+        [Fact]
+        public void ALonePlayersDrawThatStillDoesNotFitBlocksTheGame()
+        {
+            Phone phone = NewGame();
+            string pips = Open(phone);
+            Deal(phone, 2, Unfitting(pips));
+            EmptyHandFrom(phone, 3);
+            int column = Enumerable.Range(1, 21).First(c => !Pips(Number(phone.Get<Image>("imagemMorto" + c))).Intersect(pips).Any());
+
+            string printed = phone.Run("tap imagemMorto" + column, "tap imagemConfirmaMorto");
+
+            Assert.Contains("sound: Fechou.wav", printed);
+            Assert.StartsWith("B", phone.Get<Label>("textBoxJogada1").Text);
+            Assert.Equal("-1", phone.Get<Label>("textBlockScorePlayer1").Text);
+        }
+
+        [Fact]
+        public void ATileThatFitsNeitherEndIsIgnored()
+        {
+            Phone phone = NewGame();
+            string pips = Open(phone);
+            Deal(phone, 2, Unfitting(pips));
+
+            string printed = phone.Run("tap imagemPedra2", "tap imagemMesa", "tap p01", "tap p28");
+
+            Assert.DoesNotContain("sound:", printed);
+            Assert.Equal("PHPosicao.png", phone.Source("p01"));
+            Assert.Equal("PHPosicao.png", phone.Source("p28"));
+            Assert.Equal("Pedra" + Unfitting(pips) + ".png", phone.Source("imagemPedra2"));
+        }
+    }
+}
