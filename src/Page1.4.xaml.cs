@@ -935,18 +935,16 @@ namespace CalraNex
 
 
 
-            // Unlike in p00_Tapped, the penultimate is updated before the antepenultimate, so both
-            // end up holding the old last move.
-            if (localSettings.GetSettings("numUltimaJogada") != null)
-            {
-                localSettings.SaveSettings("numPenultimaJogada", localSettings.GetSettings("numUltimaJogada").ToString());
-                localSettings.SaveSettings("numPenultimaJogada2", localSettings.GetSettings("numPenultimaJogada"));
-            }
-
             if (localSettings.GetSettings("numPenultimaJogada") != null)
             {
                 localSettings.SaveSettings("numAntePenultimaJogada", localSettings.GetSettings("numPenultimaJogada").ToString());
                 localSettings.SaveSettings("numAntePenultimaJogada2", localSettings.GetSettings("numAntePenultimaJogada"));
+            }
+
+            if (localSettings.GetSettings("numUltimaJogada") != null)
+            {
+                localSettings.SaveSettings("numPenultimaJogada", localSettings.GetSettings("numUltimaJogada").ToString());
+                localSettings.SaveSettings("numPenultimaJogada2", localSettings.GetSettings("numPenultimaJogada"));
             }
 
             var temp1 = pedraPassada1 + pedraPassada2;

@@ -605,16 +605,16 @@ namespace CalraNex
                 ReparaParcial();
             }
 
-            // The out-of-play pieces are repaired only with fewer than 4 players. The penultimate
-            // piece must appear in the ';' list for ReparaMorto to run.
+            // The out-of-play pieces are repaired only with fewer than 4 players. The piece of the
+            // move being undone must appear in the ';' list for ReparaMorto to run.
             if (configQtdJogadores < 4)
             {
 
                 //Repara Morto;      
-                string numeroPenultimaPedra = "";
-                if (localSettings.GetSettings("numeroPenultimaPedra") != null)
+                string numeroUltimaPedra = "";
+                if (localSettings.GetSettings("numeroUltimaPedra") != null)
                 {
-                    numeroPenultimaPedra = localSettings.GetSettings("numeroPenultimaPedra").ToString();
+                    numeroUltimaPedra = localSettings.GetSettings("numeroUltimaPedra").ToString();
                 }
 
                 // GetSettings on this key is followed by ToString with no null check, so the key
@@ -625,25 +625,30 @@ namespace CalraNex
                     string[] pedras = pedrasNoMorto2.Split(';');
                     foreach (string pedra in pedras)
                     {
-                        if (pedra == numeroPenultimaPedra && pedra != "")
+                        if (pedra == numeroUltimaPedra && pedra != "")
                         {
                             ReparaMorto();
-                            localSettings.SaveSettings("numeroUltimaPedra", numeroPenultimaPedra);
+                            localSettings.SaveSettings("numeroUltimaPedra", localSettings.GetSettings("numeroPenultimaPedra"));
                             break;
                         }
                     }
                 }
             }
 
+            if (localSettings.GetSettings("numUltimaJogada2") != null)
+            {
+                textBoxJogada1.Text = localSettings.GetSettings("numUltimaJogada2").ToString();
+                localSettings.SaveSettings("numUltimaJogada", localSettings.GetSettings("numUltimaJogada2").ToString());
+            }
             if (localSettings.GetSettings("numPenultimaJogada2") != null)
             {
-                textBoxJogada1.Text = localSettings.GetSettings("numPenultimaJogada2").ToString();
-                localSettings.SaveSettings("numUltimaJogada", localSettings.GetSettings("numPenultimaJogada2").ToString());
+                textBoxJogada1Penultima.Text = localSettings.GetSettings("numPenultimaJogada2").ToString();
+                localSettings.SaveSettings("numPenultimaJogada", localSettings.GetSettings("numPenultimaJogada2").ToString());
             }
             if (localSettings.GetSettings("numAntePenultimaJogada2") != null)
             {
-                textBoxJogada1Penultima.Text = localSettings.GetSettings("numAntePenultimaJogada2").ToString();
-                localSettings.SaveSettings("numPenultimaJogada", localSettings.GetSettings("numAntePenultimaJogada2").ToString());
+                textBoxJogada1AntePenultima.Text = localSettings.GetSettings("numAntePenultimaJogada2").ToString();
+                localSettings.SaveSettings("numAntePenultimaJogada", localSettings.GetSettings("numAntePenultimaJogada2").ToString());
             }
             if (localSettings.GetSettings("jogadorDaVez2") != null)
             {

@@ -114,7 +114,16 @@ namespace CalraNex
 			localSettings.SaveSettings("numeroJogo", numeroJogo.ToString());
 			LabelNumberGame.Text = "Game" + numeroJogo.ToString();
 
-			XElement jogo = XElement.Parse(GeraJogo(numeroJogo, new Random()));
+			XElement jogo;
+			if (configQtdJogadores > 1)
+			{
+				string conteudo = Descriptografar(DependencyService.Get<ISaveLoad>().LoadText("DominoesSOLO.txt"));
+				jogo = XDocument.Parse(conteudo).Root.Elements("jogo").First(j => (string)j.Attribute("num") == numeroJogo.ToString());
+			}
+			else
+			{
+				jogo = XElement.Parse(GeraJogo(numeroJogo, new Random()));
+			}
 			CarregaCodigos(jogo);
 
 			// A mão deste jogador nas primeiras colunas e o morto no gridMorto.
@@ -139,6 +148,8 @@ namespace CalraNex
 			passou = 0;
 			jogadorDaVez = 1;
 			ButtonMapaPlayers.Source = ImageSource.FromFile("MapaPlayers1.png");
+			textBoxJogada2.IsVisible = posicaoNoJogo != jogadorDaVez;
+			confirmarJogadaOutros.IsVisible = posicaoNoJogo != jogadorDaVez;
 
 			localSettings.SaveSettings("pedrasNaMao", string.Join(";", mao));
 			localSettings.SaveSettings("pedrasNoMorto", string.Join(";", morto));
@@ -237,8 +248,21 @@ namespace CalraNex
 			return chaves;
 		}
 
+		/// <summary>
+		/// Sorteia os jogos da mesa e grava DominoesSOLO.txt criptografado, que o jogador 1 envia
+		/// aos outros para que todos joguem as mesmas partidas.
+		/// </summary>
 		private void Configurar()
 		{
+			Random random = new Random();
+			StringBuilder xml = new StringBuilder("<config>");
+			for (int numeroJogo = 1; numeroJogo <= 50; numeroJogo++)
+			{
+				xml.Append(GeraJogo(numeroJogo, random));
+			}
+			xml.Append("</config>");
+			DependencyService.Get<ISaveLoad>().SaveText("DominoesSOLO.txt", Criptografar(xml.ToString()));
+			localSettings.SaveSettings("configuracaoAtual", configuracaoAtual.ToString());
 		}
 	}
 }

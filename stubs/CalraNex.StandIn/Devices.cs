@@ -56,8 +56,8 @@ namespace CalraNex.StandIn
     }
 
     /// <summary>
-    /// The file picker asks for a path on the input and raises TextSelected with that file's text;
-    /// the other members work on the data folder.
+    /// The file picker asks for a path on the input and, once the tap that opened it is over,
+    /// raises TextSelected with that file's text; the other members work on the data folder.
     /// </summary>
     public class Photo : IPhoto
     {
@@ -81,7 +81,8 @@ namespace CalraNex.StandIn
             {
                 return;
             }
-            TextSelected?.Invoke(this, new TextEventArgs { Texto = File.ReadAllText(caminho.Trim()) });
+            string texto = File.ReadAllText(caminho.Trim());
+            phone.Later(() => TextSelected?.Invoke(this, new TextEventArgs { Texto = texto }));
         }
     }
 

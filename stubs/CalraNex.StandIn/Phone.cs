@@ -1,5 +1,7 @@
 // Stand-in for one phone running the app: its data folder, its input and output, the native
 // services registered in DependencyService and the platform that starts App and shows its page.
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -66,6 +68,21 @@ namespace CalraNex.StandIn
             DependencyService.RegisterSingleton<IPlatformPreferences>(preferences);
             DependencyService.RegisterSingleton<ISaveLoad>(saveLoad);
             SynchronizationContext.SetSynchronizationContext(new InlineContext(Output));
+        }
+
+        readonly Queue<Action> later = new Queue<Action>();
+
+        /// <summary>
+        /// Work the phone does after the current command, as a picker's answer arrives.
+        /// </summary>
+        public void Later(Action action) => later.Enqueue(action);
+
+        public void RunLater()
+        {
+            while (later.Count > 0)
+            {
+                later.Dequeue()();
+            }
         }
 
         /// <summary>

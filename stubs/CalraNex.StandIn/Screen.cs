@@ -69,6 +69,7 @@ namespace CalraNex.StandIn
                         phone.Output.WriteLine("unknown command: " + partes[0] + " (tap NAME, type NAME TEXT, show, say TEXT, quit)");
                         break;
                 }
+                phone.RunLater();
             }
             catch (Exception ex)
             {

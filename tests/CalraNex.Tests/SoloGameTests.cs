@@ -4,42 +4,17 @@ using System.Reflection;
 using CalraNex.StandIn;
 using Xamarin.Forms;
 using Xunit;
+using static CalraNex.Tests.TestPhone;
 
 namespace CalraNex.Tests
 {
     public class SoloGameTests
     {
-        /// <summary>
-        /// The pips of tile n: the double-six set in order, 0-0, 0-1, ..., 6-6.
-        /// </summary>
-        static string Pips(int n) => Enumerable.Range(0, 7).SelectMany(a => Enumerable.Range(a, 7 - a).Select(b => a + "" + b)).ElementAt(n - 1);
-
-        static int Tile(string pips) => Enumerable.Range(1, 28).First(n => Pips(n) == pips || Pips(n) == new string(pips.Reverse().ToArray()));
-
-        static int Number(Image image) => int.Parse(image.ClassId.Substring(1));
-
         static Phone NewGame()
         {
             Phone phone = TestPhone.Start();
             phone.Run("tap ButtonConfigScore", "tap buttonNewGame", "Yes");
             return phone;
-        }
-
-        /// <summary>
-        /// Puts tile n in hand column (1-based), as a deal would.
-        /// </summary>
-        static void Deal(Phone phone, int column, int n)
-        {
-            phone.Get<Image>("imagemPedra" + column).Source = "Pedra" + n + ".png";
-            phone.Get<Image>("imagemPedra" + column).ClassId = "0" + n;
-        }
-
-        static void EmptyHandFrom(Phone phone, int column)
-        {
-            for (int c = column; c <= 7; c++)
-            {
-                phone.Get<Image>("imagemPedra" + c).Source = null;
-            }
         }
 
         /// <summary>
@@ -51,11 +26,6 @@ namespace CalraNex.Tests
             phone.Run("tap imagemPedra1", "tap imagemMesa", "tap p00", "tap voltarDaMesa");
             return pips;
         }
-
-        /// <summary>
-        /// A tile whose pips are neither of the given ones.
-        /// </summary>
-        static int Unfitting(string pips) => Enumerable.Range(1, 28).First(n => !Pips(n).Intersect(pips).Any());
 
         [Fact]
         public void NewGameDealsSevenTilesAndTwentyOneToTheBoneyard()
@@ -85,7 +55,7 @@ namespace CalraNex.Tests
 
             // Slot p01 needs the opening tile's second pip.
             int matching = Enumerable.Range(1, 28).First(n => n != opening && Pips(n).Contains(pips[1]));
-            Deal(phone, 2, matching);
+            phone.Deal(2, matching);
             string other = Pips(matching)[0] == pips[1] ? Pips(matching).Substring(1) : Pips(matching).Substring(0, 1);
             phone.Run("tap imagemPedra2", "tap imagemMesa", "tap p01");
 
@@ -101,7 +71,7 @@ namespace CalraNex.Tests
         public void AnEmptyHandWins()
         {
             Phone phone = NewGame();
-            EmptyHandFrom(phone, 2);
+            phone.EmptyHandFrom(2);
 
             string printed = phone.Run("tap imagemPedra1", "tap imagemMesa", "tap p00");
 
@@ -139,15 +109,15 @@ namespace CalraNex.Tests
             int drawn = Number(phone.Get<Image>("imagemMorto" + column));
 
             // A fitting tile in hand keeps the draw button hidden.
-            Deal(phone, 2, Tile(pips.Substring(0, 1) + pips.Substring(0, 1)));
-            EmptyHandFrom(phone, 3);
+            phone.Deal(2, Tile(pips.Substring(0, 1) + pips.Substring(0, 1)));
+            phone.EmptyHandFrom(3);
             phone.Run("tap imagemMorto" + column);
             Assert.Equal("ImagemMortoSelecionado.png", phone.Source("imagemMorto" + column));
             Assert.False(phone.Get<Image>("imagemConfirmaMorto").IsVisible);
             phone.Run("tap imagemMorto" + column);
             Assert.Equal("ImagemMorto.png", phone.Source("imagemMorto" + column));
 
-            Deal(phone, 2, Unfitting(pips));
+            phone.Deal(2, Unfitting(pips));
             phone.Run("tap imagemMorto" + column, "tap imagemConfirmaMorto");
 
             Assert.Equal("Pedra" + drawn + ".png", phone.Source("imagemPedra1"));
@@ -161,8 +131,8 @@ namespace CalraNex.Tests
         {
             Phone phone = NewGame();
             string pips = Open(phone);
-            Deal(phone, 2, Unfitting(pips));
-            EmptyHandFrom(phone, 3);
+            phone.Deal(2, Unfitting(pips));
+            phone.EmptyHandFrom(3);
             int column = Enumerable.Range(1, 21).First(c => !Pips(Number(phone.Get<Image>("imagemMorto" + c))).Intersect(pips).Any());
 
             string printed = phone.Run("tap imagemMorto" + column, "tap imagemConfirmaMorto");
@@ -177,7 +147,7 @@ namespace CalraNex.Tests
         {
             Phone phone = NewGame();
             string pips = Open(phone);
-            Deal(phone, 2, Unfitting(pips));
+            phone.Deal(2, Unfitting(pips));
 
             string printed = phone.Run("tap imagemPedra2", "tap imagemMesa", "tap p01", "tap p28");
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using CalraNex.StandIn;
 using Xamarin.Forms;
 using Xunit;
@@ -31,6 +32,43 @@ namespace CalraNex.Tests
             string printed = output.ToString(start, output.Length - start);
             Assert.DoesNotContain("error:", printed);
             return printed;
+        }
+
+        /// <summary>
+        /// The pips of tile n: the double-six set in order, 0-0, 0-1, ..., 6-6.
+        /// </summary>
+        public static string Pips(int n) => Enumerable.Range(0, 7).SelectMany(a => Enumerable.Range(a, 7 - a).Select(b => a + "" + b)).ElementAt(n - 1);
+
+        public static int Tile(string pips) => Enumerable.Range(1, 28).First(n => Pips(n) == pips || Pips(n) == new string(pips.Reverse().ToArray()));
+
+        /// <summary>
+        /// A tile whose pips are neither of the given ones.
+        /// </summary>
+        public static int Unfitting(string pips) => Enumerable.Range(1, 28).First(n => !Pips(n).Intersect(pips).Any());
+
+        public static int Number(Image image) => int.Parse(image.ClassId.Substring(1));
+
+        /// <summary>
+        /// The tile numbers shown in the hand ("imagemPedra") or the boneyard ("imagemMorto").
+        /// </summary>
+        public static int[] Tiles(this Phone phone, string prefix) =>
+            Enumerable.Range(1, 28).Select(c => phone.Get<Image>(prefix + c)).Where(i => i.Source != null).Select(Number).ToArray();
+
+        /// <summary>
+        /// Puts tile n in hand column (1-based), as a deal would.
+        /// </summary>
+        public static void Deal(this Phone phone, int column, int n)
+        {
+            phone.Get<Image>("imagemPedra" + column).Source = "Pedra" + n + ".png";
+            phone.Get<Image>("imagemPedra" + column).ClassId = "0" + n;
+        }
+
+        public static void EmptyHandFrom(this Phone phone, int column)
+        {
+            for (int c = column; c <= 7; c++)
+            {
+                phone.Get<Image>("imagemPedra" + c).Source = null;
+            }
         }
 
         public static T Get<T>(this Phone phone, string name) where T : Element => phone.Page.FindByName<T>(name);

@@ -1,0 +1,197 @@
+using System.IO;
+using System.Linq;
+using CalraNex.StandIn;
+using Xamarin.Forms;
+using Xunit;
+using static CalraNex.Tests.TestPhone;
+
+namespace CalraNex.Tests
+{
+    public class SeveralPhonesTests
+    {
+        static string Code(Phone phone) => phone.Get<Label>("textBoxJogada1").Text;
+
+        /// <summary>
+        /// Seat 1 sets up a table of two and sends the setup file.
+        /// </summary>
+        static Phone SeatOne()
+        {
+            Phone seatOne = TestPhone.Start();
+            seatOne.Run("tap ButtonConfigScore", "tap buttonConfig", "tap imagemAddRemovePlayer2", "tap imagemConfirmaConfig", "Yes", "tap imagemSendReadPlayer1");
+            return seatOne;
+        }
+
+        /// <summary>
+        /// Seat 2 receives seat 1's file through the picker; then seat 1 deals.
+        /// </summary>
+        static Phone SeatTwo(Phone seatOne)
+        {
+            Phone seatTwo = TestPhone.Start();
+            seatTwo.Run("tap ButtonConfigScore", "tap buttonConfig", "tap imagemAddRemovePlayer2", "tap imagemEscolhePlayer2", "tap imagemConfirmaConfig",
+                "tap imagemSendReadPlayer2", Path.Combine(seatOne.DataFolder, "share.txt"), "Yes");
+            seatOne.Run("tap buttonNewGame", "Yes", "Yes");
+            return seatTwo;
+        }
+
+        static void Play(Phone phone, int column, string slot) => phone.Run("tap imagemPedra" + column, "tap imagemMesa", "tap " + slot, "tap voltarDaMesa");
+
+        static string Enter(Phone phone, string code) => phone.Run("type textBoxJogada2 " + code, "tap confirmarJogadaOutros");
+
+        /// <summary>
+        /// Seat 1 opens with its first tile and seat 2 enters that move; returns the opening pips.
+        /// </summary>
+        static string Open(Phone seatOne, Phone seatTwo)
+        {
+            string pips = Pips(seatOne.Tiles("imagemPedra")[0]);
+            Play(seatOne, 1, "p00");
+            Enter(seatTwo, Code(seatOne));
+            return pips;
+        }
+
+        [Fact]
+        public void SendingTheSetupHandsTheEncryptedFileToTheShareSheet()
+        {
+            Phone seatOne = SeatOne();
+
+            string shared = File.ReadAllText(Path.Combine(seatOne.DataFolder, "share.txt"));
+            Assert.Equal(File.ReadAllText(Path.Combine(seatOne.DataFolder, "DominoesSOLO.txt")), shared);
+            Assert.DoesNotContain("jogo", shared);
+            Assert.True(seatOne.Get<Image>("buttonNewGame").IsVisible);
+        }
+
+        [Fact]
+        public void ReceivingTheSetupDealsThisSeatsHandOfTheSameGame()
+        {
+            Phone seatOne = SeatOne();
+            Phone seatTwo = SeatTwo(seatOne);
+
+            Assert.Equal(7, seatTwo.Tiles("imagemPedra").Length);
+            Assert.Equal(seatOne.Tiles("imagemMorto"), seatTwo.Tiles("imagemMorto"));
+            Assert.Equal(Enumerable.Range(1, 28), seatOne.Tiles("imagemPedra").Concat(seatTwo.Tiles("imagemPedra")).Concat(seatOne.Tiles("imagemMorto")).OrderBy(n => n));
+            Assert.True(seatTwo.Get<Entry>("textBoxJogada2").IsVisible);
+            Assert.False(seatOne.Get<Entry>("textBoxJogada2").IsVisible);
+        }
+
+        [Fact]
+        public void AMoveTypedOnTheOtherPhoneLandsOnTheSameSlotAndTheTurnWraps()
+        {
+            Phone seatOne = SeatOne();
+            Phone seatTwo = SeatTwo(seatOne);
+
+            string pips = Open(seatOne, seatTwo);
+            Assert.Equal(seatOne.Source("p00"), seatTwo.Source("p00"));
+            Assert.Equal("MapaPlayers2.png", seatTwo.Source("ButtonMapaPlayers"));
+            Assert.False(seatTwo.Get<Entry>("textBoxJogada2").IsVisible);
+
+            seatTwo.Deal(1, Tile(pips[1] + "" + pips[1]));
+            Play(seatTwo, 1, "p01");
+            Enter(seatOne, Code(seatTwo));
+
+            Assert.Equal(seatTwo.Source("p01"), seatOne.Source("p01"));
+            Assert.Equal(seatTwo.Get<Image>("p02").ClassId, seatOne.Get<Image>("p02").ClassId);
+            Assert.Equal("MapaPlayers1.png", seatOne.Source("ButtonMapaPlayers"));
+            Assert.False(seatOne.Get<Entry>("textBoxJogada2").IsVisible);
+        }
+
+        [Fact]
+        public void WithNoFittingTileAndAnEmptyBoneyardThePassCodeHandsOnTheTurn()
+        {
+            Phone seatOne = SeatOne();
+            Phone seatTwo = SeatTwo(seatOne);
+            foreach (Phone phone in new[] { seatOne, seatTwo })
+            {
+                for (int c = 1; c <= 28; c++)
+                {
+                    phone.Get<Image>("imagemMorto" + c).Source = null;
+                }
+            }
+            seatTwo.Activate();
+            DependencyService.Get<IPlatformPreferences>().SaveSettings("pedrasNaMao", Unfitting(Pips(seatOne.Tiles("imagemPedra")[0])).ToString());
+
+            Open(seatOne, seatTwo);
+            Assert.True(seatTwo.Get<Image>("imagemPassei").IsVisible);
+            string printed = seatTwo.Run("tap imagemPassei");
+
+            Assert.Matches("^0[0-9]{4}$", Code(seatTwo));
+            Assert.Equal(Code(seatOne), seatTwo.Get<Label>("textBoxJogada1Penultima").Text);
+            Assert.Equal("", seatTwo.Get<Label>("textBoxJogada1AntePenultima").Text);
+            Assert.Contains("speech: " + Code(seatTwo), printed);
+            Assert.Equal("MapaPlayers1.png", seatTwo.Source("ButtonMapaPlayers"));
+            Enter(seatOne, Code(seatTwo));
+            Assert.Equal(Code(seatTwo), Code(seatOne));
+            Assert.Equal("MapaPlayers1.png", seatOne.Source("ButtonMapaPlayers"));
+            Assert.False(seatOne.Get<Entry>("textBoxJogada2").IsVisible);
+        }
+
+        [Fact]
+        public void ADrawPassedOnLeavesTheOtherBoneyardAndRepairPutsItBack()
+        {
+            Phone seatOne = SeatOne();
+            Phone seatTwo = SeatTwo(seatOne);
+            string pips = Open(seatOne, seatTwo);
+            string opening = Code(seatOne);
+            seatTwo.Deal(1, Unfitting(pips));
+            seatTwo.EmptyHandFrom(2);
+            int column = Enumerable.Range(1, 14).First(c => !Pips(Number(seatTwo.Get<Image>("imagemMorto" + c))).Intersect(pips).Any());
+            int drawn = Number(seatTwo.Get<Image>("imagemMorto" + column));
+            seatTwo.Run("tap imagemMorto" + column, "tap imagemConfirmaMorto", "tap imagemPassei");
+
+            Enter(seatOne, Code(seatTwo));
+            Assert.DoesNotContain(drawn, seatOne.Tiles("imagemMorto"));
+            Assert.Equal(13, seatOne.Tiles("imagemMorto").Length);
+            Assert.Equal("MapaPlayers1.png", seatOne.Source("ButtonMapaPlayers"));
+
+            seatOne.Run("tap imageRepair", "Yes");
+            Assert.Contains(drawn, seatOne.Tiles("imagemMorto"));
+            Assert.Equal(14, seatOne.Tiles("imagemMorto").Length);
+            Assert.Equal(opening, Code(seatOne));
+            Assert.Equal("MapaPlayers2.png", seatOne.Source("ButtonMapaPlayers"));
+            Assert.True(seatOne.Get<Entry>("textBoxJogada2").IsVisible);
+        }
+
+        [Fact]
+        public void RepairPutsTheBoardBackAndTheMoveCanBeEnteredAgain()
+        {
+            Phone seatOne = SeatOne();
+            Phone seatTwo = SeatTwo(seatOne);
+            string pips = Open(seatOne, seatTwo);
+            string opening = Code(seatOne);
+            seatTwo.Deal(1, Tile(pips[0] + "" + pips[0]));
+            Play(seatTwo, 1, "p28");
+            Enter(seatOne, Code(seatTwo));
+
+            seatOne.Run("tap imageRepair", "Yes");
+            Assert.Equal("PHPosicao.png", seatOne.Source("p28"));
+            Assert.Null(seatOne.Source("p29"));
+            Assert.Equal(opening, Code(seatOne));
+            Assert.False(seatOne.Get<Image>("imageRepair").IsVisible);
+
+            Enter(seatOne, Code(seatTwo));
+            Assert.Equal(seatTwo.Source("p28"), seatOne.Source("p28"));
+            Assert.Equal("MapaPlayers1.png", seatOne.Source("ButtonMapaPlayers"));
+        }
+
+        [Fact]
+        public void ACodeAlreadyShownTooShortOrNotMatchingAnOpenEndIsRefused()
+        {
+            Phone seatOne = SeatOne();
+            Phone seatTwo = SeatTwo(seatOne);
+            string pips = Open(seatOne, seatTwo);
+            seatTwo.Deal(1, Unfitting(pips));
+            seatTwo.EmptyHandFrom(2);
+            int column = Enumerable.Range(1, 14).First(c => !Pips(Number(seatTwo.Get<Image>("imagemMorto" + c))).Intersect(pips).Any());
+            seatTwo.Run("tap imagemMorto" + column, "tap imagemConfirmaMorto", "tap imagemPassei");
+            string draw = Code(seatTwo);
+
+            Assert.Contains("sound: Error.wav", Enter(seatOne, Code(seatOne)));
+            Assert.Contains("sound: Error.wav", Enter(seatOne, "12"));
+            Assert.Contains("sound: Error.wav", Enter(seatOne, "000" + draw.Substring(3)));
+            Assert.Equal(14, seatOne.Tiles("imagemMorto").Length);
+            Assert.Equal("MapaPlayers2.png", seatOne.Source("ButtonMapaPlayers"));
+            Assert.Equal("", seatOne.Get<Entry>("textBoxJogada2").Text);
+
+            Enter(seatOne, draw);
+            Assert.Equal(13, seatOne.Tiles("imagemMorto").Length);
+        }
+    }
+}
