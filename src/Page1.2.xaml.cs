@@ -167,9 +167,9 @@ namespace CalraNex
                pedrasNoMorto += listaMorto[i].ClassId.ToString().Substring(1) + ";";
             }
          }
-         // Same trailing-separator trim. An empty boneyard would make the length -1 and throw.
+         // Same trailing-separator trim; drawing the last tile leaves an empty boneyard, saved as "".
          int tamanhoString2 = pedrasNoMorto.Length;
-         localSettings.SaveSettings("pedrasNoMorto", pedrasNoMorto.Substring(0, tamanhoString2 - 1));
+         localSettings.SaveSettings("pedrasNoMorto", tamanhoString2 > 0 ? pedrasNoMorto.Substring(0, tamanhoString2 - 1) : "");
          if(localSettings.GetSettings("pedrasNoMorto") != null)
          {
             localSettings.SaveSettings("pedrasNoMorto2", localSettings.GetSettings("pedrasNoMorto").ToString());
