@@ -265,6 +265,8 @@ namespace CalraNex
 
 				qtdPedraMortoComprada = 0;
 				numeroPedraMortoAoPassar = "";
+				localSettings.SaveSettings("qtdPedraMortoComprada", "0");
+				localSettings.SaveSettings("numeroPedraMortoAoPassar", "");
 
 				// The move history is shifted oldest first (ante-penultimate, then penultimate,
 				// then last); reversing the order would overwrite a value before it is copied.
@@ -566,8 +568,10 @@ namespace CalraNex
 
 			// numeroPedra is 1-based, so tile 1 clears entry 0 of the selection list.
 			listaFinalPedrasSelecionadas[Int32.Parse(numeroPedra) - 1] = "";
+			localSettings.SaveSettings("listaFinalPedrasSelecionadas", string.Join(";", listaFinalPedrasSelecionadas));
 
 			qtdPedraMortoComprada = 0;
+			localSettings.SaveSettings("qtdPedraMortoComprada", "0");
 
 			vaga1de2 = 0;
 			vaga2de2 = 0;

@@ -310,6 +310,7 @@ namespace CalraNex
             listaPedras[indiceColunaPedraSelecionada].ClassId = null;
             listaPedras[indiceColunaPedraSelecionada].Source = null;
             qtdPedraMortoComprada = 0;
+            localSettings.SaveSettings("qtdPedraMortoComprada", "0");
 
             imagemPedraSelecionada = null;
 
@@ -1025,9 +1026,11 @@ namespace CalraNex
             confirmarJogadaOutros.IsVisible = true;
 
             qtdPedraMortoComprada = 0;
+            localSettings.SaveSettings("qtdPedraMortoComprada", "0");
             
 
             numeroPedraMortoAoPassar = "";
+            localSettings.SaveSettings("numeroPedraMortoAoPassar", "");
 
             // This calls the table tap handler with null arguments once the pass state is reset.
             imagemMesa_Tapped(null, null);

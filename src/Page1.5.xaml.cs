@@ -691,7 +691,11 @@ namespace CalraNex
             }
         }
 
-        private void ReparaParcial()
+        /// <summary>
+        /// Rebuilds the board from the "2" snapshot settings, or from the live ones when copia is
+        /// "" (a restart).
+        /// </summary>
+        private void ReparaParcial(string copia = "2")
         {
                 //Reparar pedras no tabuleiro;
             foreach (Image imagem in listaPedrasTabuleiro)
@@ -703,7 +707,7 @@ namespace CalraNex
             // Format: entries separated by ';', each "image,index". Example: "a,3;b,10" puts a.png
             // at board slot 3 and b.png at slot 10. Empty names are skipped, such as the trailing
             // entry after a final ';'.
-            string pedrasNoTabuleiro = localSettings.GetSettings("pedrasNoTabuleiro2").ToString();
+            string pedrasNoTabuleiro = localSettings.GetSettings("pedrasNoTabuleiro" + copia).ToString();
             if (pedrasNoTabuleiro != "")
             {
                 string[] listaPedras = pedrasNoTabuleiro.Split(';');
@@ -719,10 +723,10 @@ namespace CalraNex
             }
             // The "2" snapshot is copied back to the live key so the live and snapshot values
             // match after repair.
-            localSettings.SaveSettings("pedrasNoTabuleiro", localSettings.GetSettings("pedrasNoTabuleiro2"));
+            localSettings.SaveSettings("pedrasNoTabuleiro", localSettings.GetSettings("pedrasNoTabuleiro" + copia));
 
             //Reparar vagas no tabuleiro;
-            string vagasNoTabuleiro = localSettings.GetSettings("vagasNoTabuleiro2").ToString();
+            string vagasNoTabuleiro = localSettings.GetSettings("vagasNoTabuleiro" + copia).ToString();
             if (vagasNoTabuleiro != "")
             {
                 // Vacant places are separated by ':', each "image,index,classId". An index of "F"
@@ -740,7 +744,7 @@ namespace CalraNex
                     }
                 }
             }
-            localSettings.SaveSettings("vagasNoTabuleiro", localSettings.GetSettings("vagasNoTabuleiro2"));
+            localSettings.SaveSettings("vagasNoTabuleiro", localSettings.GetSettings("vagasNoTabuleiro" + copia));
         }
 
         private void TabelaCaracteres()

@@ -42,6 +42,57 @@ namespace CalraNex
 			listaPedrasTabuleiroRandomicas = Enumerable.Repeat("0", 55).ToList();
 			listaMiniPedras = new Dictionary<string, string>();
 			listaNumeroPedraEFakeNumeroPedra = new Dictionary<string, string>();
+
+			// Recupera o que foi salvo, para continuar a partida depois de reiniciar: a
+			// configuração da mesa (como ao cancelar a edição), os pontos, a vez, a mão, o morto,
+			// o tabuleiro, as jogadas e os botões.
+			imagemCancelaConfig_Tapped(null, null);
+			player1 = int.Parse(localSettings.GetSettings("player1") ?? "0");
+			player2 = int.Parse(localSettings.GetSettings("player2") ?? "0");
+			player3 = int.Parse(localSettings.GetSettings("player3") ?? "0");
+			player4 = int.Parse(localSettings.GetSettings("player4") ?? "0");
+			textBlockScorePlayer1.Text = player1.ToString();
+			textBlockScorePlayer2.Text = player2.ToString();
+			textBlockScorePlayer3.Text = player3.ToString();
+			textBlockScorePlayer4.Text = player4.ToString();
+			LabelNumberGame.Text = "Game" + localSettings.GetSettings("numeroJogo");
+			LabelNumberPlayer.Text = "Player" + posicaoNoJogo.ToString();
+			ganhou = localSettings.GetSettings("terminado") == "1" ? 1 : 0;
+			fechou = localSettings.GetSettings("terminado") == "2" ? 1 : 0;
+			if (localSettings.GetSettings("jogadorDaVez") != null)
+			{
+				jogadorDaVez = int.Parse(localSettings.GetSettings("jogadorDaVez"));
+				ButtonMapaPlayers.Source = ImageSource.FromFile("MapaPlayers" + jogadorDaVez + ".png");
+				textBoxJogada2.IsVisible = posicaoNoJogo != jogadorDaVez && ganhou == 0;
+				confirmarJogadaOutros.IsVisible = textBoxJogada2.IsVisible;
+			}
+			if (localSettings.GetSettings("codigosDaPartida") != null)
+			{
+				CarregaCodigos(XElement.Parse(localSettings.GetSettings("codigosDaPartida")));
+				MostraPedras(gridPedrasPrincipal, listaPedras, "pedrasNaMao", "Pedra{0}.png");
+				MostraPedras(gridMorto, listaMorto, "pedrasNoMorto", "ImagemMorto.png");
+				ReparaParcial("");
+				if (localSettings.GetSettings("pedrasNoTabuleiro") == "" && ganhou + fechou == 0)
+				{
+					listaPedrasTabuleiro[0].ClassId = "";
+				}
+				listaFinalPedrasSelecionadas = localSettings.GetSettings("listaFinalPedrasSelecionadas").Split(';').ToList();
+			}
+			textBoxJogada1.Text = localSettings.GetSettings("numUltimaJogada") ?? "";
+			textBoxJogada1Penultima.Text = localSettings.GetSettings("numPenultimaJogada") ?? "";
+			textBoxJogada1AntePenultima.Text = localSettings.GetSettings("numAntePenultimaJogada") ?? "";
+			qtdPedraMortoComprada = int.Parse(localSettings.GetSettings("qtdPedraMortoComprada") ?? "0");
+			numeroPedraMortoAoPassar = localSettings.GetSettings("numeroPedraMortoAoPassar") ?? "";
+			imagemPassei.IsVisible = localSettings.GetSettings("botaoPassou") == "1";
+			imageRepair.IsVisible = localSettings.GetSettings("imageRepair") == "1";
+			imagemSendReadPlayer1.IsVisible = localSettings.GetSettings("botaoSendConfig") == "1";
+			imagemSendReadPlayer2.IsVisible = localSettings.GetSettings("botaoReceiveConfig2") == "1";
+			imagemSendReadPlayer3.IsVisible = localSettings.GetSettings("botaoReceiveConfig3") == "1";
+			imagemSendReadPlayer4.IsVisible = localSettings.GetSettings("botaoReceiveConfig4") == "1";
+			if (imagemSendReadPlayer1.IsVisible)
+			{
+				buttonNewGame.IsVisible = localSettings.GetSettings("NewGameVisiblePublish") == "1";
+			}
 		}
 
 		private Image ImagemComToque(string nome, EventHandler tocada)
@@ -125,20 +176,15 @@ namespace CalraNex
 				jogo = XElement.Parse(GeraJogo(numeroJogo, new Random()));
 			}
 			CarregaCodigos(jogo);
+			// Os códigos ficam guardados para a partida continuar depois de reiniciar.
+			localSettings.SaveSettings("codigosDaPartida", new XElement("jogo", jogo.Element("tabuleiro"), jogo.Element("miniPedras"), jogo.Element("npmp")).ToString(SaveOptions.DisableFormatting));
 
-			// A mão deste jogador nas primeiras colunas e o morto no gridMorto.
-			List<string> mao = jogo.Elements("player").First(j => (string)j.Attribute("num") == posicaoNoJogo.ToString()).Elements("p").Select(p => (string)p.Attribute("num")).ToList();
-			List<string> morto = jogo.Element("morto").Elements("p").Select(p => (string)p.Attribute("num")).ToList();
-			for (int i = 0; i < mao.Count; i++)
-			{
-				listaPedras[i].Source = ImageSource.FromFile("Pedra" + mao[i] + ".png");
-				listaPedras[i].ClassId = "0" + mao[i];
-			}
-			for (int i = 0; i < morto.Count; i++)
-			{
-				listaMorto[i].Source = ImageSource.FromFile("ImagemMorto.png");
-				listaMorto[i].ClassId = "0" + morto[i];
-			}
+			// A mão deste jogador e o morto.
+			localSettings.SaveSettings("pedrasNaMao", string.Join(";", jogo.Elements("player").First(j => (string)j.Attribute("num") == posicaoNoJogo.ToString()).Elements("p").Select(p => (string)p.Attribute("num"))));
+			localSettings.SaveSettings("pedrasNoMorto", string.Join(";", jogo.Element("morto").Elements("p").Select(p => (string)p.Attribute("num"))));
+			localSettings.SaveSettings("pedrasNoMorto2", localSettings.GetSettings("pedrasNoMorto"));
+			MostraPedras(gridPedrasPrincipal, listaPedras, "pedrasNaMao", "Pedra{0}.png");
+			MostraPedras(gridMorto, listaMorto, "pedrasNoMorto", "ImagemMorto.png");
 			listaFinalPedrasSelecionadas = new List<string>(listaFinalPedrasSelecionadas2);
 			listaPedrasTabuleiro[0].ClassId = "";
 			imagemPedraSelecionada = null;
@@ -151,9 +197,6 @@ namespace CalraNex
 			textBoxJogada2.IsVisible = posicaoNoJogo != jogadorDaVez;
 			confirmarJogadaOutros.IsVisible = posicaoNoJogo != jogadorDaVez;
 
-			localSettings.SaveSettings("pedrasNaMao", string.Join(";", mao));
-			localSettings.SaveSettings("pedrasNoMorto", string.Join(";", morto));
-			localSettings.SaveSettings("pedrasNoMorto2", localSettings.GetSettings("pedrasNoMorto"));
 			localSettings.SaveSettings("pedrasNoTabuleiro", "");
 			localSettings.SaveSettings("pedrasNoTabuleiro2", "");
 			localSettings.SaveSettings("vagasNoTabuleiro", "");
@@ -161,6 +204,24 @@ namespace CalraNex
 			localSettings.SaveSettings("jogadorDaVez", jogadorDaVez.ToString());
 			localSettings.SaveSettings("terminado", "0");
 			localSettings.SaveSettings("listaFinalPedrasSelecionadas", string.Join(";", listaFinalPedrasSelecionadas));
+		}
+
+		/// <summary>
+		/// Mostra as pedras salvas em "chave" ("n;n;...") nas primeiras colunas da grade, com
+		/// ClassId "0" + n, e fecha as outras colunas.
+		/// </summary>
+		private void MostraPedras(Grid grade, List<Image> imagens, string chave, string arquivo)
+		{
+			string[] pedras = localSettings.GetSettings(chave).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+			for (int i = 0; i < 28; i++)
+			{
+				grade.ColumnDefinitions[i].Width = i < pedras.Length ? new GridLength(1, GridUnitType.Star) : new GridLength(0);
+				if (i < pedras.Length)
+				{
+					imagens[i].Source = ImageSource.FromFile(string.Format(arquivo, pedras[i]));
+					imagens[i].ClassId = "0" + pedras[i];
+				}
+			}
 		}
 
 		/// <summary>

@@ -193,5 +193,32 @@ namespace CalraNex.Tests
             Enter(seatOne, draw);
             Assert.Equal(13, seatOne.Tiles("imagemMorto").Length);
         }
+
+        [Fact]
+        public void ARestartBringsTheGameBackAndAMoveTypedAfterItLandsAsBefore()
+        {
+            Phone seatOne = SeatOne();
+            Phone seatTwo = SeatTwo(seatOne);
+            string pips = Open(seatOne, seatTwo);
+
+            Phone restarted = TestPhone.Start(seatOne.DataFolder, "OK");
+            Assert.Equal(seatOne.Tiles("imagemPedra"), restarted.Tiles("imagemPedra"));
+            Assert.Equal(seatOne.Tiles("imagemMorto"), restarted.Tiles("imagemMorto"));
+            foreach (string name in new[] { "p00", "p01", "p28", "ButtonMapaPlayers" })
+            {
+                Assert.Equal(seatOne.Source(name), restarted.Source(name));
+            }
+            Assert.Equal(Code(seatOne), Code(restarted));
+            Assert.Equal("Game1", restarted.Get<Label>("LabelNumberGame").Text);
+            Assert.Equal("Player1", restarted.Get<Label>("LabelNumberPlayer").Text);
+            Assert.True(restarted.Get<Entry>("textBoxJogada2").IsVisible);
+
+            seatTwo.Deal(1, Tile(pips[1] + "" + pips[1]));
+            Play(seatTwo, 1, "p01");
+            Enter(restarted, Code(seatTwo));
+            Assert.Equal(seatTwo.Source("p01"), restarted.Source("p01"));
+            Assert.Equal(seatTwo.Get<Image>("p02").ClassId, restarted.Get<Image>("p02").ClassId);
+            Assert.Equal("MapaPlayers1.png", restarted.Source("ButtonMapaPlayers"));
+        }
     }
 }

@@ -143,6 +143,25 @@ namespace CalraNex.Tests
         }
 
         [Fact]
+        public void TheLastBoneyardTileCanBeDrawn()
+        {
+            Phone phone = NewGame();
+            string pips = Open(phone);
+            phone.Deal(2, Unfitting(pips));
+            phone.EmptyHandFrom(3);
+            for (int c = 2; c <= 21; c++)
+            {
+                phone.Get<Image>("imagemMorto" + c).Source = null;
+            }
+            int last = Number(phone.Get<Image>("imagemMorto1"));
+
+            phone.Run("tap imagemMorto1", "tap imagemConfirmaMorto");
+
+            Assert.Contains(last, phone.Tiles("imagemPedra"));
+            Assert.Empty(phone.Tiles("imagemMorto"));
+        }
+
+        [Fact]
         public void ATileThatFitsNeitherEndIsIgnored()
         {
             Phone phone = NewGame();
@@ -155,6 +174,23 @@ namespace CalraNex.Tests
             Assert.Equal("PHPosicao.png", phone.Source("p01"));
             Assert.Equal("PHPosicao.png", phone.Source("p28"));
             Assert.Equal("Pedra" + Unfitting(pips) + ".png", phone.Source("imagemPedra2"));
+        }
+
+        [Fact]
+        public void ARestartKeepsTheScoresAndTheEndOfTheRound()
+        {
+            Phone phone = NewGame();
+            phone.EmptyHandFrom(2);
+            phone.Run("tap imagemPedra1", "tap imagemMesa", "tap p00");
+
+            Phone restarted = TestPhone.Start(phone.DataFolder);
+            Assert.Equal("1", restarted.Get<Label>("textBlockScorePlayer1").Text);
+            Assert.Equal(phone.Source("p00"), restarted.Source("p00"));
+            Assert.Null(restarted.Source("p01"));
+            restarted.Run("tap ButtonConfigScore", "tap buttonNewGame", "Yes");
+            Assert.Equal("Game2", restarted.Get<Label>("LabelNumberGame").Text);
+            Assert.Equal("", restarted.Get<Image>("p00").ClassId);
+            Assert.Equal(7, restarted.Tiles("imagemPedra").Length);
         }
     }
 }
