@@ -48,6 +48,20 @@ namespace CalraNex.Tests
             return pips;
         }
 
+        /// <summary>
+        /// With no tile in hand that fits the opening, draws a tile that doesn't fit either and
+        /// passes; returns the drawn tile.
+        /// </summary>
+        static int DrawAndPass(Phone phone, string pips)
+        {
+            phone.Deal(1, Unfitting(pips));
+            phone.EmptyHandFrom(2);
+            int column = Enumerable.Range(1, 14).First(c => !Pips(Number(phone.Get<Image>("imagemMorto" + c))).Intersect(pips).Any());
+            int drawn = Number(phone.Get<Image>("imagemMorto" + column));
+            phone.Run("tap imagemMorto" + column, "tap imagemConfirmaMorto", "tap imagemPassei");
+            return drawn;
+        }
+
         [Fact]
         public void SendingTheSetupHandsTheEncryptedFileToTheShareSheet()
         {
@@ -130,11 +144,7 @@ namespace CalraNex.Tests
             Phone seatTwo = SeatTwo(seatOne);
             string pips = Open(seatOne, seatTwo);
             string opening = Code(seatOne);
-            seatTwo.Deal(1, Unfitting(pips));
-            seatTwo.EmptyHandFrom(2);
-            int column = Enumerable.Range(1, 14).First(c => !Pips(Number(seatTwo.Get<Image>("imagemMorto" + c))).Intersect(pips).Any());
-            int drawn = Number(seatTwo.Get<Image>("imagemMorto" + column));
-            seatTwo.Run("tap imagemMorto" + column, "tap imagemConfirmaMorto", "tap imagemPassei");
+            int drawn = DrawAndPass(seatTwo, pips);
 
             Enter(seatOne, Code(seatTwo));
             Assert.DoesNotContain(drawn, seatOne.Tiles("imagemMorto"));
@@ -177,10 +187,7 @@ namespace CalraNex.Tests
             Phone seatOne = SeatOne();
             Phone seatTwo = SeatTwo(seatOne);
             string pips = Open(seatOne, seatTwo);
-            seatTwo.Deal(1, Unfitting(pips));
-            seatTwo.EmptyHandFrom(2);
-            int column = Enumerable.Range(1, 14).First(c => !Pips(Number(seatTwo.Get<Image>("imagemMorto" + c))).Intersect(pips).Any());
-            seatTwo.Run("tap imagemMorto" + column, "tap imagemConfirmaMorto", "tap imagemPassei");
+            DrawAndPass(seatTwo, pips);
             string draw = Code(seatTwo);
 
             Assert.Contains("sound: Error.wav", Enter(seatOne, Code(seatOne)));
