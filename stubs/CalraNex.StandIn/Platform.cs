@@ -1,8 +1,8 @@
 // Stand-in for the phone's Xamarin.Forms platform (what Forms.Init and the renderers provide):
 // the platform services behind Device, the system resources that Application asks for, and the
-// alert dialog that a page's DisplayAlert shows. Nothing is drawn.
+// main thread that runs the page's async handlers. Nothing is drawn; the alert dialog is the
+// screen's (Screen.cs).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
