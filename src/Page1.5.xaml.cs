@@ -121,6 +121,9 @@ namespace CalraNex
             imagemAddRemovePlayer4.IsVisible = false;
 
             textBlockScorePlayer1.IsVisible = true;
+            textBlockScorePlayer2.IsVisible = true;
+            textBlockScorePlayer3.IsVisible = true;
+            textBlockScorePlayer4.IsVisible = true;
 
             imagemCancelaConfig.IsVisible = false;
             imagemConfirmaConfig.IsVisible = false;
@@ -132,6 +135,7 @@ namespace CalraNex
 
             buttonNewGame.IsVisible = true;
             voltarDoConfig.IsVisible = true;
+            buttonConfig.IsVisible = true;
         }
 
         private async void imagemConfirmaConfig_Tapped(object sender, EventArgs e)
@@ -188,6 +192,10 @@ namespace CalraNex
             imagemAddRemovePlayer4.IsVisible = false;
 
             textBlockScorePlayer1.IsVisible = true;
+            textBlockScorePlayer2.IsVisible = true;
+            textBlockScorePlayer3.IsVisible = true;
+            textBlockScorePlayer4.IsVisible = true;
+            buttonConfig.IsVisible = true;
 
             imagemEscolhePlayer1.IsVisible = false;
             imagemEscolhePlayer2.IsVisible = false;

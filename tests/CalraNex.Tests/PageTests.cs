@@ -58,6 +58,21 @@ namespace CalraNex.Tests
         }
 
         [Fact]
+        public void EndingAnEditShowsTheConfigButtonAndTheScoresAgain()
+        {
+            Phone phone = TestPhone.Start();
+            string[] panel = { "buttonConfig", "textBlockScorePlayer1", "textBlockScorePlayer2", "textBlockScorePlayer3", "textBlockScorePlayer4" };
+
+            phone.Run("tap ButtonConfigScore", "tap buttonConfig", "tap imagemCancelaConfig");
+            Assert.All(panel, name => Assert.True(phone.Get<View>(name).IsVisible));
+            phone.Run("tap buttonConfig", "tap imagemConfirmaConfig", "Yes");
+            Assert.All(panel, name => Assert.True(phone.Get<View>(name).IsVisible));
+
+            Assert.DoesNotContain("hidden", phone.Run("tap ButtonConfigScore", "tap buttonConfig"));
+            Assert.True(phone.Get<Image>("imagemConfirmaConfig").IsVisible);
+        }
+
+        [Fact]
         public void HelpOpensTheHelpAddress()
         {
             Assert.Contains("open: http://dominoes.example/help", TestPhone.Start().Run("tap ButtonHelp"));
