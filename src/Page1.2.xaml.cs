@@ -259,19 +259,6 @@ namespace CalraNex
                textBoxJogada1.Text = "B" + textBoxJogada1.Text;
                localSettings.SaveSettings("numUltimaJogada", textBoxJogada1.Text);
                localSettings.SaveSettings("numUltimaJogada2", localSettings.GetSettings("numUltimaJogada"));
-               // Shifts the move history: the earlier penultimate becomes the antepenultimate,
-               // then the last move becomes the penultimate. The order matters, since reversing it
-               // would overwrite the penultimate before it is copied.
-               if(localSettings.GetSettings("numPenultimaJogada") != null)
-               {
-                  localSettings.SaveSettings("numAntePenultimaJogada", localSettings.GetSettings("numPenultimaJogada").ToString());
-                  localSettings.SaveSettings("numAntePenultimaJogada2", localSettings.GetSettings("numAntePenultimaJogada"));
-               }
-               if(localSettings.GetSettings("numUltimaJogada") != null)
-               {
-                  localSettings.SaveSettings("numPenultimaJogada", localSettings.GetSettings("numUltimaJogada").ToString());
-                  localSettings.SaveSettings("numPenultimaJogada2", localSettings.GetSettings("numPenultimaJogada"));
-               }
                if(localSettings.GetSettings("numPenultimaJogada") != null)
                {
                   textBoxJogada1Penultima.Text = localSettings.GetSettings("numPenultimaJogada").ToString();

@@ -454,22 +454,9 @@ namespace CalraNex
                         break;
                 }
 
-                // The "W" prefix marks a winning move. The history is shifted again after this, so
-                // the penultimate entry also becomes the "W" move.
+                // The "W" prefix marks a winning move, already the last one in the history.
                 localSettings.SaveSettings("numUltimaJogada", "W" + localSettings.GetSettings("numUltimaJogada").ToString());
                 localSettings.SaveSettings("numUltimaJogada2", localSettings.GetSettings("numUltimaJogada"));
-
-                if (localSettings.GetSettings("numPenultimaJogada") != null)
-                {
-                    localSettings.SaveSettings("numAntePenultimaJogada", localSettings.GetSettings("numPenultimaJogada").ToString());
-                    localSettings.SaveSettings("numAntePenultimaJogada2", localSettings.GetSettings("numAntePenultimaJogada"));
-                }
-
-                if (localSettings.GetSettings("numUltimaJogada") != null)
-                {
-                    localSettings.SaveSettings("numPenultimaJogada", localSettings.GetSettings("numUltimaJogada").ToString());
-                    localSettings.SaveSettings("numPenultimaJogada2", localSettings.GetSettings("numPenultimaJogada"));
-                }
 
                 textBoxJogada1.Text = localSettings.GetSettings("numUltimaJogada").ToString();
                 if (localSettings.GetSettings("numPenultimaJogada") != null)
@@ -580,18 +567,6 @@ namespace CalraNex
 
                     localSettings.SaveSettings("numUltimaJogada", textBoxJogada1.Text);
                     localSettings.SaveSettings("numUltimaJogada2", localSettings.GetSettings("numUltimaJogada"));
-
-                    if (localSettings.GetSettings("numPenultimaJogada") != null)
-                    {
-                        localSettings.SaveSettings("numAntePenultimaJogada", localSettings.GetSettings("numPenultimaJogada").ToString());
-                        localSettings.SaveSettings("numAntePenultimaJogada2", localSettings.GetSettings("numAntePenultimaJogada"));
-                    }
-
-                    if (localSettings.GetSettings("numUltimaJogada") != null)
-                    {
-                        localSettings.SaveSettings("numPenultimaJogada", localSettings.GetSettings("numUltimaJogada").ToString());
-                        localSettings.SaveSettings("numPenultimaJogada2", localSettings.GetSettings("numPenultimaJogada"));
-                    }
 
                     if (localSettings.GetSettings("numPenultimaJogada") != null)
                     {

@@ -606,11 +606,14 @@ namespace CalraNex
 
             contadorTentativasErradas++;
 
-            // The board is rebuilt only when the last move text does not start with "0". Substring
-            // throws if that text is empty.
+            // The board is rebuilt, and the undone tile counted as unplayed again, only when the
+            // last move text does not start with "0". Substring throws if that text is empty.
             if (textBoxJogada1.Text.Substring(0, 1) != "0")
             {
                 ReparaParcial();
+                int pedraDesfeita = int.Parse(localSettings.GetSettings("numeroUltimaPedra")) - 1;
+                listaFinalPedrasSelecionadas[pedraDesfeita] = listaFinalPedrasSelecionadas2[pedraDesfeita];
+                localSettings.SaveSettings("listaFinalPedrasSelecionadas", string.Join(";", listaFinalPedrasSelecionadas));
             }
 
             // The out-of-play pieces are repaired only with fewer than 4 players. The piece of the

@@ -166,11 +166,14 @@ namespace CalraNex.Tests
             Phone seatTwo = SeatTwo(seatOne);
             string pips = Open(seatOne, seatTwo);
             string opening = Code(seatOne);
-            seatTwo.Deal(1, Tile(pips[0] + "" + pips[0]));
+            seatTwo.Deal(1, Enumerable.Range(1, 28).First(n => n != Tile(pips) && Pips(n).Contains(pips[0])));
             Play(seatTwo, 1, "p28");
+            var unplayed = seatOne.Unplayed().ToList();
             Enter(seatOne, Code(seatTwo));
 
             seatOne.Run("tap imageRepair", "Yes");
+            Assert.Equal(unplayed, seatOne.Unplayed());
+            Assert.Equal(string.Join(";", unplayed), DependencyService.Get<IPlatformPreferences>().GetSettings("listaFinalPedrasSelecionadas"));
             Assert.Equal("PHPosicao.png", seatOne.Source("p28"));
             Assert.Null(seatOne.Source("p29"));
             Assert.Equal(opening, Code(seatOne));

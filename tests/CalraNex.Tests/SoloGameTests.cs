@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using CalraNex.StandIn;
 using Xamarin.Forms;
 using Xunit;
@@ -82,11 +80,33 @@ namespace CalraNex.Tests
         }
 
         [Fact]
+        public void TheWinningMoveFollowsTheTwoMovesBeforeItInTheHistory()
+        {
+            Phone phone = NewGame();
+            int opening = Number(phone.Get<Image>("imagemPedra1"));
+            string pips = Open(phone);
+            string first = phone.Get<Label>("textBoxJogada1").Text;
+            int second = Enumerable.Range(1, 28).First(n => n != opening && Pips(n).Contains(pips[1]));
+            int last = Enumerable.Range(1, 28).First(n => n != opening && n != second && Pips(n).Contains(pips[0]));
+            phone.Deal(2, second);
+            phone.Deal(3, last);
+            phone.EmptyHandFrom(4);
+            phone.Run("tap imagemPedra2", "tap imagemMesa", "tap p01", "tap voltarDaMesa");
+            string before = phone.Get<Label>("textBoxJogada1").Text;
+
+            phone.Run("tap imagemPedra3", "tap imagemMesa", "tap p28");
+
+            Assert.StartsWith("W", phone.Get<Label>("textBoxJogada1").Text);
+            Assert.Equal(before, phone.Get<Label>("textBoxJogada1Penultima").Text);
+            Assert.Equal(first, phone.Get<Label>("textBoxJogada1AntePenultima").Text);
+        }
+
+        [Fact]
         public void ABoardThatNoUnplayedTileFitsIsBlocked()
         {
             Phone phone = NewGame();
             string pips = Pips(Number(phone.Get<Image>("imagemPedra1")));
-            var unplayed = (List<string>)typeof(Page1).GetField("listaFinalPedrasSelecionadas", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(phone.Page);
+            var unplayed = phone.Unplayed();
             for (int i = 0; i < 28; i++)
             {
                 unplayed[i] = i + 1 == Unfitting(pips) || Pips(i + 1) == pips ? unplayed[i] : "";
@@ -95,6 +115,7 @@ namespace CalraNex.Tests
             Open(phone);
 
             Assert.StartsWith("B", phone.Get<Label>("textBoxJogada1").Text);
+            Assert.Equal("", phone.Get<Label>("textBoxJogada1Penultima").Text);
             Assert.Equal("-1", phone.Get<Label>("textBlockScorePlayer1").Text);
             phone.Run("tap imagemPedra2");
             Assert.StartsWith("0", phone.Get<Image>("imagemPedra2").ClassId);
@@ -139,6 +160,7 @@ namespace CalraNex.Tests
 
             Assert.Contains("sound: Fechou.wav", printed);
             Assert.StartsWith("B", phone.Get<Label>("textBoxJogada1").Text);
+            Assert.Equal("", phone.Get<Label>("textBoxJogada1Penultima").Text);
             Assert.Equal("-1", phone.Get<Label>("textBlockScorePlayer1").Text);
         }
 

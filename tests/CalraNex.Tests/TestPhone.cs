@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using CalraNex.StandIn;
 using Xamarin.Forms;
 using Xunit;
@@ -70,6 +72,12 @@ namespace CalraNex.Tests
                 phone.Get<Image>("imagemPedra" + c).Source = null;
             }
         }
+
+        /// <summary>
+        /// The page's listaFinalPedrasSelecionadas: each tile's pips, "" once played.
+        /// </summary>
+        public static List<string> Unplayed(this Phone phone) =>
+            (List<string>)typeof(Page1).GetField("listaFinalPedrasSelecionadas", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(phone.Page);
 
         public static T Get<T>(this Phone phone, string name) where T : Element => phone.Page.FindByName<T>(name);
 
