@@ -49,10 +49,10 @@ namespace CalraNex
 			//Jogada composta, mais de um numero separado por segunda virgula
 			bool jogadaComposta = false;
 
-			// A five-character move starting with "0" means tiles were bought from the boneyard;
-			// when the boneyard is already empty it is taken as a compound move where the player
-			// passed, so no tile number is looked up later.
-			if (minhaJogada.Length == 5 && textBoxJogada2.Text.Trim().Substring(0, 1) == "0")
+			// A five-character move starting with "0" (six when a repeated pass adds a "0") means
+			// tiles were bought from the boneyard; when the boneyard is already empty it is taken
+			// as a compound move where the player passed, so no tile number is looked up later.
+			if ((minhaJogada.Length == 5 || minhaJogada.Length == 6) && textBoxJogada2.Text.Trim().Substring(0, 1) == "0")
 			{
 				fakeMiniPedra = minhaJogada.Substring(3);
 

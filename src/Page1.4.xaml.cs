@@ -925,9 +925,8 @@ namespace CalraNex
 
             var temp1 = pedraPassada1 + pedraPassada2;
             var temp2 = pedraPassada1 + numeroPedraMortoAoPassar;
-            // This compares object to string by reference, not by value. The "0" suffix is meant
-            // to make a repeated pass text differ.
-            if (localSettings.GetSettings("numUltimaJogada") == temp1 || localSettings.GetSettings("numUltimaJogada") == temp2)
+            // The "0" suffix is meant to make a repeated pass text differ.
+            if (localSettings.GetSettings("numUltimaJogada") == "0" + temp1 || localSettings.GetSettings("numUltimaJogada") == "0" + temp2)
             {
                 temp1 = temp1 + "0";
                 temp2 = temp2 + "0";

@@ -62,6 +62,26 @@ namespace CalraNex.Tests
             return drawn;
         }
 
+        static void EmptyTheBoneyards(params Phone[] phones)
+        {
+            foreach (Phone phone in phones)
+            {
+                for (int c = 1; c <= 28; c++)
+                {
+                    phone.Get<Image>("imagemMorto" + c).Source = null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Saves a hand of one tile on this phone, as the pass check reads it.
+        /// </summary>
+        static void SaveHand(Phone phone, int tile)
+        {
+            phone.Activate();
+            DependencyService.Get<IPlatformPreferences>().SaveSettings("pedrasNaMao", tile.ToString());
+        }
+
         [Fact]
         public void SendingTheSetupHandsTheEncryptedFileToTheShareSheet()
         {
@@ -112,15 +132,8 @@ namespace CalraNex.Tests
         {
             Phone seatOne = SeatOne();
             Phone seatTwo = SeatTwo(seatOne);
-            foreach (Phone phone in new[] { seatOne, seatTwo })
-            {
-                for (int c = 1; c <= 28; c++)
-                {
-                    phone.Get<Image>("imagemMorto" + c).Source = null;
-                }
-            }
-            seatTwo.Activate();
-            DependencyService.Get<IPlatformPreferences>().SaveSettings("pedrasNaMao", Unfitting(Pips(seatOne.Tiles("imagemPedra")[0])).ToString());
+            EmptyTheBoneyards(seatOne, seatTwo);
+            SaveHand(seatTwo, Unfitting(Pips(seatOne.Tiles("imagemPedra")[0])));
 
             Open(seatOne, seatTwo);
             Assert.True(seatTwo.Get<Image>("imagemPassei").IsVisible);
@@ -135,6 +148,29 @@ namespace CalraNex.Tests
             Assert.Equal(Code(seatTwo), Code(seatOne));
             Assert.Equal("MapaPlayers1.png", seatOne.Source("ButtonMapaPlayers"));
             Assert.False(seatOne.Get<Entry>("textBoxJogada2").IsVisible);
+        }
+
+        [Fact]
+        public void ASecondPassInARowGetsAnotherCodeThatTheOtherPhoneTakes()
+        {
+            Phone seatOne = SeatOne();
+            Phone seatTwo = SeatTwo(seatOne);
+            EmptyTheBoneyards(seatOne, seatTwo);
+            int unfitting = Unfitting(Pips(seatOne.Tiles("imagemPedra")[0]));
+            SaveHand(seatTwo, unfitting);
+            Open(seatOne, seatTwo);
+            seatTwo.Run("tap imagemPassei");
+            string first = Code(seatTwo);
+
+            SaveHand(seatOne, unfitting);
+            Enter(seatOne, first);
+            seatOne.Run("tap imagemPassei");
+
+            Assert.NotEqual(first, Code(seatOne));
+            Enter(seatTwo, Code(seatOne));
+            Assert.Equal(Code(seatOne), Code(seatTwo));
+            Assert.Equal("MapaPlayers2.png", seatTwo.Source("ButtonMapaPlayers"));
+            Assert.False(seatTwo.Get<Entry>("textBoxJogada2").IsVisible);
         }
 
         [Fact]
