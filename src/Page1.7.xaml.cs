@@ -170,6 +170,8 @@ namespace CalraNex
 			{
 				string conteudo = Descriptografar(DependencyService.Get<ISaveLoad>().LoadText("DominoesSOLO.txt"));
 				jogo = XDocument.Parse(conteudo).Root.Elements("jogo").First(j => (string)j.Attribute("num") == numeroJogo.ToString());
+				// A chave com que o arquivo foi lido fica guardada, para reiniciar em outro dia.
+				localSettings.SaveSettings("configuracaoAtual", configuracaoAtual.ToString());
 			}
 			else
 			{

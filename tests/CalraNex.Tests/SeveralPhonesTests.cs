@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using CalraNex.StandIn;
@@ -80,6 +81,16 @@ namespace CalraNex.Tests
         {
             phone.Activate();
             DependencyService.Get<IPlatformPreferences>().SaveSettings("pedrasNaMao", tile.ToString());
+        }
+
+        /// <summary>
+        /// Sets the time zone (null: the machine's own) whose day of the month the phones started
+        /// next take, which picks the file's key.
+        /// </summary>
+        static void Day(string tz)
+        {
+            Environment.SetEnvironmentVariable("TZ", tz);
+            TimeZoneInfo.ClearCachedData();
         }
 
         [Fact]
@@ -238,6 +249,31 @@ namespace CalraNex.Tests
 
             Enter(seatOne, draw);
             Assert.Equal(13, seatOne.Tiles("imagemMorto").Length);
+        }
+
+        [Fact]
+        public void ASeatRestartedOnAnotherDayStillDealsTheNextGameFromTheFile()
+        {
+            string tz = Environment.GetEnvironmentVariable("TZ");
+            try
+            {
+                Day("Etc/GMT+12");
+                Phone seatOne = SeatOne();
+                Phone seatTwo = SeatTwo(seatOne);
+
+                Day("Etc/GMT-12");
+                Phone restarted = TestPhone.Start(seatTwo.DataFolder, "OK");
+                restarted.Run("tap ButtonConfigScore", "tap buttonNewGame", "Yes");
+                seatOne.Run("tap ButtonConfigScore", "tap buttonNewGame", "Yes");
+
+                Assert.Equal("Game2", restarted.Get<Label>("LabelNumberGame").Text);
+                Assert.Equal(7, restarted.Tiles("imagemPedra").Length);
+                Assert.Equal(seatOne.Tiles("imagemMorto"), restarted.Tiles("imagemMorto"));
+            }
+            finally
+            {
+                Day(tz);
+            }
         }
 
         [Fact]
