@@ -84,6 +84,19 @@ namespace CalraNex.Tests
         }
 
         /// <summary>
+        /// With both boneyards empty and seat 2 holding only a tile that fits neither pip of seat
+        /// 1's first tile, seat 1 opens and seat 2 enters that move; returns seat 2's tile.
+        /// </summary>
+        static int OpenLeavingSeatTwoNothingToPlay(Phone seatOne, Phone seatTwo)
+        {
+            EmptyTheBoneyards(seatOne, seatTwo);
+            int unfitting = Unfitting(Pips(seatOne.Tiles("imagemPedra")[0]));
+            SaveHand(seatTwo, unfitting);
+            Open(seatOne, seatTwo);
+            return unfitting;
+        }
+
+        /// <summary>
         /// Sets the time zone (null: the machine's own) whose day of the month the phones started
         /// next take, which picks the file's key.
         /// </summary>
@@ -143,10 +156,7 @@ namespace CalraNex.Tests
         {
             Phone seatOne = SeatOne();
             Phone seatTwo = SeatTwo(seatOne);
-            EmptyTheBoneyards(seatOne, seatTwo);
-            SaveHand(seatTwo, Unfitting(Pips(seatOne.Tiles("imagemPedra")[0])));
-
-            Open(seatOne, seatTwo);
+            OpenLeavingSeatTwoNothingToPlay(seatOne, seatTwo);
             Assert.True(seatTwo.Get<Image>("imagemPassei").IsVisible);
             string printed = seatTwo.Run("tap imagemPassei");
 
@@ -166,10 +176,7 @@ namespace CalraNex.Tests
         {
             Phone seatOne = SeatOne();
             Phone seatTwo = SeatTwo(seatOne);
-            EmptyTheBoneyards(seatOne, seatTwo);
-            int unfitting = Unfitting(Pips(seatOne.Tiles("imagemPedra")[0]));
-            SaveHand(seatTwo, unfitting);
-            Open(seatOne, seatTwo);
+            int unfitting = OpenLeavingSeatTwoNothingToPlay(seatOne, seatTwo);
             seatTwo.Run("tap imagemPassei");
             string first = Code(seatTwo);
 
