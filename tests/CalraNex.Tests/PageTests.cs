@@ -37,9 +37,7 @@ namespace CalraNex.Tests
         [Fact]
         public void ConfigurationAddsSeatsInOrderAndCancelRestoresTheSavedSetup()
         {
-            Phone first = TestPhone.Start();
-            first.Run("tap ButtonConfigScore", "tap buttonConfig", "tap imagemConfirmaConfig", "Yes");
-            Phone phone = TestPhone.Start(first.DataFolder);
+            Phone phone = TestPhone.Start();
 
             phone.Run("tap ButtonConfigScore", "tap buttonConfig",
                 "tap imagemAddRemovePlayer3", "tap imagemAddRemovePlayer2", "tap imagemAddRemovePlayer3", "tap imagemAddRemovePlayer2");
@@ -55,6 +53,8 @@ namespace CalraNex.Tests
             Assert.Equal("BotaoRadioSelecionado.png", phone.Source("imagemEscolhePlayer1"));
             Assert.Equal("BotaoRadioNaoSelecionado.png", phone.Source("imagemEscolhePlayer3"));
             Assert.False(phone.Get<Image>("imagemCancelaConfig").IsVisible);
+            phone.Run("tap buttonNewGame", "Yes");
+            Assert.Equal(7, phone.Tiles("imagemPedra").Length);
         }
 
         [Fact]
