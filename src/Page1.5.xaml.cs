@@ -138,6 +138,18 @@ namespace CalraNex
             buttonConfig.IsVisible = true;
         }
 
+        /// <summary>
+        /// Saves the seat, the player flags and the player count that Cancel restores.
+        /// </summary>
+        private void SalvaConfiguracao()
+        {
+            localSettings.SaveSettings("posicaoNoJogo", posicaoNoJogo.ToString());
+            localSettings.SaveSettings("configPlayer2", configPlayer2.ToString());
+            localSettings.SaveSettings("configPlayer3", configPlayer3.ToString());
+            localSettings.SaveSettings("configPlayer4", configPlayer4.ToString());
+            localSettings.SaveSettings("configQtdJogadores", configQtdJogadores.ToString());
+        }
+
         private async void imagemConfirmaConfig_Tapped(object sender, EventArgs e)
         {
             bool answer;
@@ -164,11 +176,7 @@ namespace CalraNex
             // The settings are saved before the page is cleared and the game is set up, so
             // anything that reads them later sees the new seat and player flags.
             localSettings.SaveSettings("NewGameVisiblePublish", "0");
-            localSettings.SaveSettings("posicaoNoJogo", posicaoNoJogo.ToString());
-            localSettings.SaveSettings("configPlayer2", configPlayer2.ToString());
-            localSettings.SaveSettings("configPlayer3", configPlayer3.ToString());
-            localSettings.SaveSettings("configPlayer4", configPlayer4.ToString());
-            localSettings.SaveSettings("configQtdJogadores", configQtdJogadores.ToString());
+            SalvaConfiguracao();
             // Confirming a configuration always starts from zero scores, and the stored scores are
             // overwritten to match.
             player1 = 0;

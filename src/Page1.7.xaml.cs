@@ -46,14 +46,11 @@ namespace CalraNex
 			// Recupera o que foi salvo, para continuar a partida depois de reiniciar: a
 			// configuração da mesa (como ao cancelar a edição), os pontos, a vez, a mão, o morto,
 			// o tabuleiro, as jogadas e os botões. Numa instalação nova salva antes a configuração
-			// inicial (um jogador, lugar 1), para que cancelar uma edição tenha o que recuperar.
+			// inicial dos campos (um jogador, lugar 1), para que cancelar uma edição tenha o que
+			// recuperar.
 			if (localSettings.GetSettings("posicaoNoJogo") == null)
 			{
-				localSettings.SaveSettings("posicaoNoJogo", "1");
-				localSettings.SaveSettings("configPlayer2", false.ToString());
-				localSettings.SaveSettings("configPlayer3", false.ToString());
-				localSettings.SaveSettings("configPlayer4", false.ToString());
-				localSettings.SaveSettings("configQtdJogadores", "1");
+				SalvaConfiguracao();
 			}
 			imagemCancelaConfig_Tapped(null, null);
 			player1 = int.Parse(localSettings.GetSettings("player1") ?? "0");
