@@ -229,7 +229,7 @@ namespace CalraNex
 
 					if (!playerPasseiEFechouJogo)
 					{
-						AtualizaMorto(numeroPedra);
+						qtdPedrasMorto = AtualizaMorto(numeroPedra);
 					}
 				}
 				//Finaliza processo do player que ta atualmente jogando e chama a próxima pessoa
@@ -807,7 +807,6 @@ namespace CalraNex
 						// The boneyard ClassId starts with one prefix character followed by the
 						// tile number matched against numeroPedra.
 						fakeMiniPedra = listaMorto[i].ClassId.ToString().Substring(1);
-						qtdPedrasMorto++;
 						if (numeroPedra == fakeMiniPedra)
 						{
 							((ColumnDefinitionCollection)gridMorto.ColumnDefinitions)[i].Width = new GridLength(0);
@@ -817,6 +816,8 @@ namespace CalraNex
 						}
 						else
 						{
+							// Only the tiles left in the boneyard are counted.
+							qtdPedrasMorto++;
 							if (fakeMiniPedra != "")
 							{
 								orderMorto = orderMorto + fakeMiniPedra + ";";

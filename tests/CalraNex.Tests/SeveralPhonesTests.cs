@@ -191,6 +191,41 @@ namespace CalraNex.Tests
             Assert.False(seatTwo.Get<Entry>("textBoxJogada2").IsVisible);
         }
 
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void OnceTheLastBoneyardTileIsTakenTheNextSeatCanPass(bool fits)
+        {
+            Phone seatOne = SeatOne();
+            Phone seatTwo = SeatTwo(seatOne);
+            string pips = Open(seatOne, seatTwo);
+            int column = Enumerable.Range(1, 14).First(c => Pips(Number(seatTwo.Get<Image>("imagemMorto" + c))).Intersect(pips).Any() == fits);
+            int last = Number(seatTwo.Get<Image>("imagemMorto" + column));
+            foreach (Phone phone in new[] { seatOne, seatTwo })
+            {
+                foreach (int c in Enumerable.Range(1, 28).Where(c => c != column))
+                {
+                    phone.Get<Image>("imagemMorto" + c).Source = null;
+                }
+            }
+            int unfitting = Unfitting(pips + Pips(last));
+            SaveHand(seatOne, unfitting);
+            seatTwo.Deal(1, unfitting);
+            seatTwo.EmptyHandFrom(2);
+            seatTwo.Run("tap imagemMorto" + column, "tap imagemConfirmaMorto");
+            if (fits)
+            {
+                Play(seatTwo, 2, Pips(last).Contains(pips[1]) ? "p01" : "p28");
+            }
+            else
+            {
+                seatTwo.Run("tap imagemPassei", "tap voltarDaMesa");
+            }
+
+            Enter(seatOne, Code(seatTwo));
+            Assert.True(seatOne.Get<Image>("imagemPassei").IsVisible);
+        }
+
         [Fact]
         public void ADrawPassedOnLeavesTheOtherBoneyardAndRepairPutsItBack()
         {
