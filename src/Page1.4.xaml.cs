@@ -311,6 +311,8 @@ namespace CalraNex
             listaPedras[indiceColunaPedraSelecionada].Source = null;
             qtdPedraMortoComprada = 0;
             localSettings.SaveSettings("qtdPedraMortoComprada", "0");
+            numeroPedraMortoAoPassar = "";
+            localSettings.SaveSettings("numeroPedraMortoAoPassar", "");
 
             imagemPedraSelecionada = null;
 

@@ -227,6 +227,33 @@ namespace CalraNex.Tests
         }
 
         [Fact]
+        public void APassAfterPlayingADrawnTileGetsACodeTheOtherPhoneTakes()
+        {
+            Phone seatOne = SeatOne();
+            Phone seatTwo = SeatTwo(seatOne);
+            seatOne.Deal(1, Tile("00"));
+            Open(seatOne, seatTwo);
+            seatTwo.Deal(1, Unfitting("0"));
+            seatTwo.EmptyHandFrom(2);
+            int drawn = seatTwo.Tiles("imagemMorto").First(n => n != Tile("00") && Pips(n).Contains('0'));
+            int column = Enumerable.Range(1, 28).First(c => seatTwo.Get<Image>("imagemMorto" + c).ClassId == "0" + drawn);
+            seatTwo.Run("tap imagemMorto" + column, "tap imagemConfirmaMorto");
+            Play(seatTwo, 2, "p01");
+            Enter(seatOne, Code(seatTwo));
+            int played = Enumerable.Range(2, 27).First(n => n != drawn && Pips(n).Contains('0'));
+            seatOne.Deal(1, played);
+            Play(seatOne, 1, "p28");
+
+            EmptyTheBoneyards(seatOne, seatTwo);
+            SaveHand(seatTwo, Unfitting((Pips(drawn) + Pips(played)).Replace("0", "")));
+            Enter(seatTwo, Code(seatOne));
+            seatTwo.Run("tap imagemPassei");
+
+            Assert.DoesNotContain("Error.wav", Enter(seatOne, Code(seatTwo)));
+            Assert.Equal("MapaPlayers1.png", seatOne.Source("ButtonMapaPlayers"));
+        }
+
+        [Fact]
         public void ADrawPassedOnLeavesTheOtherBoneyardAndRepairPutsItBack()
         {
             Phone seatOne = SeatOne();

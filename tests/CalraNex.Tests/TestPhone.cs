@@ -61,6 +61,7 @@ namespace CalraNex.Tests
         /// </summary>
         public static void Deal(this Phone phone, int column, int n)
         {
+            phone.Get<Grid>("gridPedrasPrincipal").ColumnDefinitions[column - 1].Width = new GridLength(1, GridUnitType.Star);
             phone.Get<Image>("imagemPedra" + column).Source = "Pedra" + n + ".png";
             phone.Get<Image>("imagemPedra" + column).ClassId = "0" + n;
         }
