@@ -164,8 +164,10 @@ namespace CalraNex
 
 				// "vagasNoTabuleiro" holds two open ends as
 				// "kind,position,number:kind,position,number"; here the position of the first end
-				// picks the board slot the bought tile must match.
-				int posicaoVagasSend = Int32.Parse(localSettings.GetSettings("vagasNoTabuleiro").ToString().Split(':')[0].Split(',')[1]);
+				// picks the board slot the bought tile must match. A position of "F" is the last
+				// slot of its arm, 27 for the first end and 54 for the second.
+				string posicaoVaga1 = localSettings.GetSettings("vagasNoTabuleiro").ToString().Split(':')[0].Split(',')[1];
+				int posicaoVagasSend = posicaoVaga1 == "F" ? 27 : Int32.Parse(posicaoVaga1);
 				string getInTheGrid = listaPedrasTabuleiroRandomicas[posicaoVagasSend];
 				// Board numbers may be stored as one digit, so they are padded to two digits
 				// before comparing with the two characters typed after the leading "0".
@@ -188,7 +190,8 @@ namespace CalraNex
 					string fakeMiniPedraMorto2xdoMorto = textBoxJogada2.Text.Trim().Substring(3, 2);
 					// A compound move also checks the second open end, whose position comes from
 					// the part after the ":" in "vagasNoTabuleiro".
-					int posicaoVagasSend2x = Int32.Parse(localSettings.GetSettings("vagasNoTabuleiro").ToString().Split(':')[1].Split(',')[1]);
+					string posicaoVaga2 = localSettings.GetSettings("vagasNoTabuleiro").ToString().Split(':')[1].Split(',')[1];
+					int posicaoVagasSend2x = posicaoVaga2 == "F" ? 54 : Int32.Parse(posicaoVaga2);
 					string getInTheGrid2x = listaPedrasTabuleiroRandomicas[posicaoVagasSend2x];
 					if (getInTheGrid2x.Length == 1)
 					{
@@ -389,9 +392,9 @@ namespace CalraNex
 
 					ImageSource source;
 					int indexImage = listaPedrasTabuleiro.IndexOf(imagem); //52 VP
-					int indexNextImage = listaPedrasTabuleiro.IndexOf(imagem) + 1; //53 PH - Será o próximo PH/PH F vira PV 1,2 que descerá espelhado PH em cima de PV 1,2
-					// The board has 55 slots (0 to 54), so the slot after the last one is never
-					// touched.
+					int indexNextImage = indexImage == 27 ? 55 : listaPedrasTabuleiro.IndexOf(imagem) + 1; //53 PH - Será o próximo PH/PH F vira PV 1,2 que descerá espelhado PH em cima de PV 1,2
+					// The board has 55 slots (0 to 54), and slots 27 and 54 end the two arms, so
+					// the slot after either one is never touched (55 stands for none after 27).
 					if (indexNextImage < 55)
 					{
 						String teste = listaPedrasTabuleiro[indexNextImage].StyleId.Substring(1, 1);
@@ -485,15 +488,16 @@ namespace CalraNex
 					}
 					else
 					{
-						// When an end is already "F", the new end always goes into the other half
-						// of the string.
+						// When an end is already "F", a tile on that end's last slot (27 or 54)
+						// closes it and leaves the other end as the only open one, written for
+						// both halves; any other tile's new end goes into the other half.
 						if (vaga1Inteiro == "F")
 						{
-							finalPosicaoDuasVagas = vagasTabuleiroDivided[0] + ":" + posicionamentoAlternativa + "," + indexNextImage + "," + teste124;
+							finalPosicaoDuasVagas = indexImage == 27 ? vagasTabuleiroDivided[1] + ":" + vagasTabuleiroDivided[1] : vagasTabuleiroDivided[0] + ":" + posicionamentoAlternativa + "," + indexNextImage + "," + teste124;
 						}
 						else
 						{
-							finalPosicaoDuasVagas = posicionamentoAlternativa + "," + indexNextImage + "," + teste124 + ":" + vagasTabuleiroDivided[1];
+							finalPosicaoDuasVagas = indexImage == 54 ? vagasTabuleiroDivided[0] + ":" + vagasTabuleiroDivided[0] : posicionamentoAlternativa + "," + indexNextImage + "," + teste124 + ":" + vagasTabuleiroDivided[1];
 						}
 					}
 
@@ -588,8 +592,9 @@ namespace CalraNex
 				String posicaoV2String = posicoesVagasDetalhadasVaga2[1];
 				vaga1de2 = Int32.Parse(posicoesVagasDetalhadasVaga1[2]);
 				vaga2de2 = Int32.Parse(posicoesVagasDetalhadasVaga2[2]);
-				vaga1 = Int32.Parse(posicaoV1String);
-				vaga2 = Int32.Parse(posicaoV2String);
+				// An end at "F" has its open slot on the last one of its arm.
+				vaga1 = posicaoV1String == "F" ? 27 : Int32.Parse(posicaoV1String);
+				vaga2 = posicaoV2String == "F" ? 54 : Int32.Parse(posicaoV2String);
 			}
 			catch (Exception)
 			{

@@ -86,9 +86,10 @@ namespace CalraNex
 
                     var indiceNaSecaoDeBaixo = listaPedrasTabuleiro.IndexOf(pedraClicada);
 
-                    int sucessora = indiceNaSecaoDeBaixo + 1;
+                    int sucessora = indiceNaSecaoDeBaixo == 27 ? 55 : indiceNaSecaoDeBaixo + 1;
 
-                    // The board has 55 slots, indexes 0 to 54. The successor only exists below 55,
+                    // The board has 55 slots, indexes 0 to 54. Slots 27 and 54 end the two arms, so
+                    // the successor only exists below 55 (55 stands for none after slot 27),
                     // and its orientation letter decides whether the next open slot is drawn as
                     // horizontal ("PH") or vertical ("PV"). If there is no successor, PH stays "".
                     if (sucessora < 55 && listaPedrasTabuleiro[sucessora].StyleId.Substring(1, 1) == "H")
@@ -241,15 +242,16 @@ namespace CalraNex
                     }
                     else
                     {
-                        // When one side is already "F", the other side is overwritten without
-                        // checking which slot was tapped.
+                        // When one side is already "F", a tile on that side's last slot (27 or 54)
+                        // closes it and leaves the other end as the only open one, written for
+                        // both sides; any other tile extends the other side.
                         if (pedraE == "F")
                         {
-                            atualizacao = vagas2[0] + ":" + PH + "," + sucessora + "," + couraca;
+                            atualizacao = indicePedraClicada == 27 ? vagas2[1] + ":" + vagas2[1] : vagas2[0] + ":" + PH + "," + sucessora + "," + couraca;
                         }
                         else
                         {
-                            atualizacao = PH + "," + sucessora + "," + couraca + ":" + vagas2[1];
+                            atualizacao = indicePedraClicada == 54 ? vagas2[0] + ":" + vagas2[0] : PH + "," + sucessora + "," + couraca + ":" + vagas2[1];
                         }
                     }
 
@@ -390,7 +392,8 @@ namespace CalraNex
             string extremi2 = "";
 
             // Both ends are read back after the update. Field 1 is the open slot index and field 2
-            // is the pip it needs. If a side is "F", int.Parse further down throws.
+            // is the pip it needs. A side at "F" has its open slot on the last one of its arm, 27
+            // on the left and 54 on the right.
             var pedrasNoTabuleiro3 = localSettings.GetSettings("vagasNoTabuleiro").ToString();
 
             var pedrasNoTabuleiro2 = pedrasNoTabuleiro3.Split(':');
@@ -403,8 +406,8 @@ namespace CalraNex
             extremidade1 = vagasE2[2];
             extremidade2 = vagasD2[2];
 
-            extremi1 = dormitorioE;
-            extremi2 = dormitorioD;
+            extremi1 = dormitorioE == "F" ? "27" : dormitorioE;
+            extremi2 = dormitorioD == "F" ? "54" : dormitorioD;
 
 
             // An empty hand is a win. The round is marked ended, both open slots are blanked, the
@@ -873,12 +876,12 @@ namespace CalraNex
             var vagasE2 = pedrasNoTabuleiro2[0].Split(',');
             var vagasD2 = pedrasNoTabuleiro2[1].Split(',');
 
-            var dormitorioE = vagasE2[1];
-            var dormitorioD = vagasD2[1];
+            var dormitorioE = vagasE2[1] == "F" ? "27" : vagasE2[1];
+            var dormitorioD = vagasD2[1] == "F" ? "54" : vagasD2[1];
 
 
-            // Both open slot indexes are parsed here, so this throws if either side is "F" or if
-            // vagasNoTabuleiro is empty.
+            // Both open slot indexes are parsed here; a side at "F" has its open slot on the last
+            // one of its arm. This throws if vagasNoTabuleiro is empty.
             contadorY = int.Parse(dormitorioE);
             contadorYY = int.Parse(dormitorioD);
 

@@ -254,6 +254,28 @@ namespace CalraNex.Tests
         }
 
         [Fact]
+        public void ATileThatFillsAnArmUpToItsLastSlotWinsOnBothPhones()
+        {
+            Phone seatOne = SeatOne();
+            Phone[] seats = { seatOne, SeatTwo(seatOne) };
+            for (int k = 0; k <= 26; k++)
+            {
+                seats[k % 2].Deal(1, Tile(Chain(k)));
+                if (k == 26)
+                {
+                    seats[0].EmptyHandFrom(2);
+                }
+                Play(seats[k % 2], 1, "p" + k.ToString("00"));
+                Enter(seats[1 - k % 2], Code(seats[k % 2]));
+            }
+
+            Assert.StartsWith("W", Code(seats[0]));
+            Assert.Equal("1", seats[1].Get<Label>("textBlockScorePlayer1").Text);
+            Assert.Equal(seats[0].Source("p26"), seats[1].Source("p26"));
+            Assert.Null(seats[1].Source("p27"));
+        }
+
+        [Fact]
         public void ADrawPassedOnLeavesTheOtherBoneyardAndRepairPutsItBack()
         {
             Phone seatOne = SeatOne();

@@ -184,6 +184,28 @@ namespace CalraNex.Tests
         }
 
         [Fact]
+        public void ATileOnTheLastSlotOfAnArmWins()
+        {
+            Phone phone = NewGame();
+            phone.Deal(1, Tile(Chain(0)));
+            phone.Deal(2, Tile(Chain(27)));
+            phone.EmptyHandFrom(3);
+            Open(phone);
+            for (int k = 1; k <= 26; k++)
+            {
+                phone.Deal(1, Tile(Chain(k)));
+                phone.Run("tap imagemPedra1", "tap imagemMesa", "tap p" + k.ToString("00"), "tap voltarDaMesa");
+            }
+
+            phone.Run("tap imagemPedra2", "tap imagemMesa", "tap p27");
+
+            Assert.StartsWith("W", phone.Get<Label>("textBoxJogada1").Text);
+            Assert.Equal("1", phone.Get<Label>("textBlockScorePlayer1").Text);
+            Assert.StartsWith("P" + Tile(Chain(27)) + "H", phone.Source("p27"));
+            Assert.Null(phone.Source("p28"));
+        }
+
+        [Fact]
         public void ATileThatFitsNeitherEndIsIgnored()
         {
             Phone phone = NewGame();

@@ -57,6 +57,11 @@ namespace CalraNex.Tests
             Enumerable.Range(1, 28).Select(c => phone.Get<Image>(prefix + c)).Where(i => i.Source != null).Select(Number).ToArray();
 
         /// <summary>
+        /// All 28 tiles in one line of play: tile k of the line has pips k and k + 1 of this string.
+        /// </summary>
+        public static string Chain(int k) => "00112233445566024613503625140".Substring(k, 2);
+
+        /// <summary>
         /// Puts tile n in hand column (1-based), as a deal would.
         /// </summary>
         public static void Deal(this Phone phone, int column, int n)
