@@ -27,7 +27,8 @@ namespace CalraNex
 				return;
 			}
 			string minhaJogada = textBoxJogada2.Text.Trim();
-			if (textBoxJogada2.Text.Trim().Length < 3)
+			// A "W" or "B" in front of the move does not count towards its three characters.
+			if (textBoxJogada2.Text.Trim().TrimStart('W', 'w', 'B', 'b').Length < 3)
 			{
 				DependencyService.Get<IAudio>().PlayAudioFile("Error.wav");
 				contadorTentativasErradas++;
@@ -139,14 +140,6 @@ namespace CalraNex
 			int vaga1de2 = 0;
 			int vaga2de2 = 0;
 
-			// The previous last tile number is shifted to "numeroPenultimaPedra" before the new
-			// one is saved, so the two most recent tile numbers are always kept.
-			if (localSettings.GetSettings("numeroUltimaPedra") != null)
-			{
-				localSettings.SaveSettings("numeroPenultimaPedra", localSettings.GetSettings("numeroUltimaPedra").ToString());
-			}
-			localSettings.SaveSettings("numeroUltimaPedra", numeroPedra.ToString());
-
 			// This branch handles a boneyard purchase: it checks the purchase, updates the
 			// boneyard, passes the turn and returns without placing a tile.
 			if (textBoxJogada2.Text.Substring(0, 1) == "0")
@@ -224,17 +217,18 @@ namespace CalraNex
 
 					}
 
-					if (localSettings.GetSettings("numeroUltimaPedra") != null)
-					{
-						localSettings.SaveSettings("numeroPenultimaPedra", localSettings.GetSettings("numeroUltimaPedra").ToString());
-					}
-					localSettings.SaveSettings("numeroUltimaPedra", numeroPedra.ToString());
-
 					if (!playerPasseiEFechouJogo)
 					{
 						qtdPedrasMorto = AtualizaMorto(numeroPedra);
 					}
 				}
+				// The tile numbers are shifted only once the move is taken; a compound move
+				// records "".
+				if (localSettings.GetSettings("numeroUltimaPedra") != null)
+				{
+					localSettings.SaveSettings("numeroPenultimaPedra", localSettings.GetSettings("numeroUltimaPedra").ToString());
+				}
+				localSettings.SaveSettings("numeroUltimaPedra", numeroPedra.ToString());
 				//Finaliza processo do player que ta atualmente jogando e chama a próxima pessoa
 				naoFalar = true;
 				// Turns wrap after the last configured player, so with 4 players player 4 is
@@ -569,6 +563,15 @@ namespace CalraNex
 			}
 
 			DependencyService.Get<IAudio>().PlayAudioFile("ColocaPedraMesa.wav");
+
+			// The previous last tile number is shifted to "numeroPenultimaPedra" before the new
+			// one is saved, so the two most recent tile numbers are always kept; a move refused
+			// above leaves both as they were.
+			if (localSettings.GetSettings("numeroUltimaPedra") != null)
+			{
+				localSettings.SaveSettings("numeroPenultimaPedra", localSettings.GetSettings("numeroUltimaPedra").ToString());
+			}
+			localSettings.SaveSettings("numeroUltimaPedra", numeroPedra.ToString());
 
 			// numeroPedra is 1-based, so tile 1 clears entry 0 of the selection list.
 			listaFinalPedrasSelecionadas[Int32.Parse(numeroPedra) - 1] = "";

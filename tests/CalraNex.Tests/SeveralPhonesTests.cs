@@ -328,18 +328,22 @@ namespace CalraNex.Tests
             Phone seatOne = SeatOne();
             Phone seatTwo = SeatTwo(seatOne);
             string pips = Open(seatOne, seatTwo);
-            DrawAndPass(seatTwo, pips);
+            int drawn = DrawAndPass(seatTwo, pips);
             string draw = Code(seatTwo);
 
             Assert.Contains("sound: Error.wav", Enter(seatOne, Code(seatOne)));
             Assert.Contains("sound: Error.wav", Enter(seatOne, "12"));
+            Assert.Contains("sound: Error.wav", Enter(seatOne, "W12"));
             Assert.Contains("sound: Error.wav", Enter(seatOne, "000" + draw.Substring(3)));
             Assert.Equal(14, seatOne.Tiles("imagemMorto").Length);
             Assert.Equal("MapaPlayers2.png", seatOne.Source("ButtonMapaPlayers"));
             Assert.Equal("", seatOne.Get<Entry>("textBoxJogada2").Text);
+            Assert.Null(DependencyService.Get<IPlatformPreferences>().GetSettings("numeroUltimaPedra"));
 
             Enter(seatOne, draw);
             Assert.Equal(13, seatOne.Tiles("imagemMorto").Length);
+            Assert.Equal(drawn.ToString(), DependencyService.Get<IPlatformPreferences>().GetSettings("numeroUltimaPedra"));
+            Assert.Null(DependencyService.Get<IPlatformPreferences>().GetSettings("numeroPenultimaPedra"));
         }
 
         [Fact]
