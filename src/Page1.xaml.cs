@@ -275,7 +275,7 @@ namespace CalraNex
 			imagemSendReadPlayer2.GestureRecognizers.Add(tapImagemSendReadPlayer2);
 
 			var tapImagemSendReadPlayer3 = new TapGestureRecognizer();
-			tapImagemSendReadPlayer3.Tapped += imagemSendReadPlayer2_Tapped;
+			tapImagemSendReadPlayer3.Tapped += imagemSendReadPlayer3_Tapped;
 			imagemSendReadPlayer3.GestureRecognizers.Add(tapImagemSendReadPlayer3);
 
 			var tapImagemSendReadPlayer4 = new TapGestureRecognizer();
@@ -357,8 +357,9 @@ namespace CalraNex
 					configuracaoAtual = int.Parse(localSettings.GetSettings("configuracaoAtual").ToString());
 					// This is async void and not awaited, so the constructor continues while the
 					// alert is still open. configuracaoAtual is already set before the call, so
-					// the alert shows the restored value.
-					VerificaConfiguracaoAtual();
+					// the alert shows the restored value, and only when it differs from today's.
+					if (configuracaoAtual != indiceInicial)
+						VerificaConfiguracaoAtual();
 				}
 				else
 				{
