@@ -201,13 +201,8 @@ namespace CalraNex.Tests
             string pips = Open(seatOne, seatTwo);
             int column = Enumerable.Range(1, 14).First(c => Pips(Number(seatTwo.Get<Image>("imagemMorto" + c))).Intersect(pips).Any() == fits);
             int last = Number(seatTwo.Get<Image>("imagemMorto" + column));
-            foreach (Phone phone in new[] { seatOne, seatTwo })
-            {
-                foreach (int c in Enumerable.Range(1, 28).Where(c => c != column))
-                {
-                    phone.Get<Image>("imagemMorto" + c).Source = null;
-                }
-            }
+            EmptyTheBoneyards(seatOne, seatTwo);
+            seatOne.Get<Image>("imagemMorto" + column).Source = seatTwo.Get<Image>("imagemMorto" + column).Source = "ImagemMorto.png";
             int unfitting = Unfitting(pips + Pips(last));
             SaveHand(seatOne, unfitting);
             seatTwo.Deal(1, unfitting);
