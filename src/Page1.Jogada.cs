@@ -31,7 +31,7 @@ namespace CalraNex
                 return;
             }
 
-            string destinoY = "";
+            string imagemColocada = "";
 
             var pedraClicada = (Image)sender;
             int indicePedraClicada = listaPedrasTabuleiro.IndexOf(pedraClicada);
@@ -40,9 +40,9 @@ namespace CalraNex
             // is tested on the successor slot). The two characters at 2 and 3 are "00" only for
             // the opening slot, and index 5 holds the direction letter. A StyleId shorter than six
             // characters throws here or further down.
-            string p1 = pedraClicada.StyleId.Substring(1, 1);
-            string p2 = pedraClicada.StyleId.Substring(2, 2);
-            object classeDaPedraClicada = pedraClicada.ClassId;
+            string orientacao = pedraClicada.StyleId.Substring(1, 1);
+            string posicaoNoTabuleiro = pedraClicada.StyleId.Substring(2, 2);
+            string classeDaPedraClicada = pedraClicada.ClassId;
 
             // A null ClassId marks a slot that is already filled or not open for play. An open
             // slot's ClassId holds the pip value that a new tile must match.
@@ -54,28 +54,28 @@ namespace CalraNex
             // The selected image's ClassId is one letter followed by a 1-based number. For
             // example, a ClassId ending in "5" reads index 4 of listaFinalPedrasSelecionadas2, and
             // "5" also goes into the image file name.
-            string p3 = imagemPedraSelecionada.ClassId.ToString().Substring(1);
+            string numeroPedra = imagemPedraSelecionada.ClassId.Substring(1);
 
-            int indicePedraSelecionada = int.Parse(p3) - 1;
+            int indicePedraSelecionada = int.Parse(numeroPedra) - 1;
 
             var pedraSelecionada = listaFinalPedrasSelecionadas2[indicePedraSelecionada];
 
             // Only slot "00" takes the opening tile. Every other slot continues a chain from one
             // of the two open ends.
-            if (p2 != "00") // Nao é dublê
+            if (posicaoNoTabuleiro != "00") // Nao é dublê
             {
-                string PH = "";
-                string pedraClicadaInversa = "";
+                string posicionamento = "";
+                string numeroDaVaga = "";
 
                 if (classeDaPedraClicada != null) // Se a pedra estiver encaixada em outra
                 {
-                    string aa = pedraSelecionada.Substring(0, 1);
-                    string bb = pedraSelecionada.Substring(1, 1);
+                    string primeiroNumero = pedraSelecionada.Substring(0, 1);
+                    string segundoNumero = pedraSelecionada.Substring(1, 1);
 
-                    pedraClicadaInversa = classeDaPedraClicada.ToString();
+                    numeroDaVaga = classeDaPedraClicada;
 
                     // The tile fits only if one of its two pips equals the pip the slot expects.
-                    if (pedraClicadaInversa != aa && pedraClicadaInversa != bb) // Se a pedraSelecionada nao pode encaixar, dar return
+                    if (numeroDaVaga != primeiroNumero && numeroDaVaga != segundoNumero) // Se a pedraSelecionada nao pode encaixar, dar return
                     {
                         return;
                     }
@@ -84,26 +84,24 @@ namespace CalraNex
                     // Se a pedraClicada possui sucessora, transformar sucessora de PV para PH
                     ImageSource bitmap;
 
-                    var indiceNaSecaoDeBaixo = listaPedrasTabuleiro.IndexOf(pedraClicada);
-
-                    int sucessora = indiceNaSecaoDeBaixo == 27 ? 55 : indiceNaSecaoDeBaixo + 1;
+                    int sucessora = indicePedraClicada == 27 ? 55 : indicePedraClicada + 1;
 
                     // The board has 55 slots, indexes 0 to 54. Slots 27 and 54 end the two arms, so
                     // the successor only exists below 55 (55 stands for none after slot 27),
                     // and its orientation letter decides whether the next open slot is drawn as
-                    // horizontal ("PH") or vertical ("PV"). If there is no successor, PH stays "".
+                    // horizontal ("PH") or vertical ("PV"). If there is no successor, posicionamento stays "".
                     if (sucessora < 55 && listaPedrasTabuleiro[sucessora].StyleId.Substring(1, 1) == "H")
                     {
-                        PH = "PH";
+                        posicionamento = "PH";
                     }
                     else if (sucessora < 55)
                     {
-                        PH = "PV";
+                        posicionamento = "PV";
                     }
 
                     if (sucessora < 55)
                     {
-                        bitmap = ImageSource.FromFile(PH + "Posicao.png");
+                        bitmap = ImageSource.FromFile(posicionamento + "Posicao.png");
                         listaPedrasTabuleiro[sucessora].Source = bitmap;
                     }
 
@@ -111,52 +109,52 @@ namespace CalraNex
                     // Leitura do GridCard da Pedra Selecionada, e gravacao num pedaco da String da Pedra a ser gravada
                     // atualizados os campos das orientacoes Esquerda ou Direita, caso elas existam
                     string direcao = pedraClicada.StyleId.Substring(5, 1);
-                    string ppp = "";
-                    string a = "";
-                    string b = "";
-                    string aaa = "";
-                    string bbb = "";
+                    string pedraNaImagem = "";
+                    string pedraNaOrdem = "";
+                    string pedraInvertida = "";
+                    string outroNumeroNaOrdem = "";
+                    string outroNumeroInvertida = "";
 
-                    a = aa + bb;
-                    b = bb + aa;
+                    pedraNaOrdem = primeiroNumero + segundoNumero;
+                    pedraInvertida = segundoNumero + primeiroNumero;
 
-                    // a is the tile as stored and b is the same tile reversed. The pip that did
-                    // not match becomes the successor's required value. ppp orders the pips for
+                    // pedraNaOrdem is the tile as stored and pedraInvertida the same tile reversed. The pip that did
+                    // not match becomes the successor's required value. pedraNaImagem orders the pips for
                     // the image so the matching pip faces the chain, flipped when direcao is "N".
                     // For example, tile "36" on a slot needing 6 gives the successor the value
-                    // "3", with ppp "63" when direcao is "N" and "36" otherwise.
-                    if (a.Substring(1, 1) == pedraClicadaInversa)
+                    // "3", with pedraNaImagem "63" when direcao is "N" and "36" otherwise.
+                    if (pedraNaOrdem.Substring(1, 1) == numeroDaVaga)
                     {
                         if (sucessora < 55)
                         {
-                            aaa = a.Substring(0, 1);
-                            listaPedrasTabuleiro[sucessora].ClassId = aaa;
+                            outroNumeroNaOrdem = pedraNaOrdem.Substring(0, 1);
+                            listaPedrasTabuleiro[sucessora].ClassId = outroNumeroNaOrdem;
                         }
 
                         if (direcao == "N")
                         {
-                            ppp = b;
+                            pedraNaImagem = pedraInvertida;
                         }
                         else
                         {
-                            ppp = a;
+                            pedraNaImagem = pedraNaOrdem;
                         }
                     }
                     else
                     {
                         if (sucessora < 55)
                         {
-                            bbb = b.Substring(0, 1);
-                            listaPedrasTabuleiro[sucessora].ClassId = bbb;
+                            outroNumeroInvertida = pedraInvertida.Substring(0, 1);
+                            listaPedrasTabuleiro[sucessora].ClassId = outroNumeroInvertida;
                         }
 
                         if (direcao == "N")
                         {
-                            ppp = a;
+                            pedraNaImagem = pedraNaOrdem;
                         }
                         else
                         {
-                            ppp = b;
+                            pedraNaImagem = pedraInvertida;
                         }
                     }
 
@@ -164,7 +162,7 @@ namespace CalraNex
                     // The image name is "P", then the hand number, then the orientation letter,
                     // then the ordered pips. The same string is the key into listaMiniPedras
                     // further down.
-                    string imagemPedra = "P" + p3 + p1 + ppp;
+                    string imagemPedra = "P" + numeroPedra + orientacao + pedraNaImagem;
                     bitmap = ImageSource.FromFile(imagemPedra + ".png");
 
                     pedraClicada.Source = bitmap;
@@ -201,10 +199,10 @@ namespace CalraNex
                     var pedraD = vagasD[1];
 
                     var atualizacao = "";
-                    var couraca = aaa;
-                    if (couraca == "")
+                    var outroNumero = outroNumeroNaOrdem;
+                    if (outroNumero == "")
                     {
-                        couraca = bbb;
+                        outroNumero = outroNumeroInvertida;
                     }
 
                     if (pedraE != "F" && pedraD != "F")
@@ -229,13 +227,13 @@ namespace CalraNex
                         {
 
 
-                            atualizacao = PH + "," + nova + "," + couraca + ":" + vagas2[1];
+                            atualizacao = posicionamento + "," + nova + "," + outroNumero + ":" + vagas2[1];
 
                         }
 
                         if (int.Parse(pedraD) == indicePedraClicada) // Atualizar a direita
                         {
-                            atualizacao = vagas2[0] + ":" + PH + "," + nova + "," + couraca;
+                            atualizacao = vagas2[0] + ":" + posicionamento + "," + nova + "," + outroNumero;
                         }
 
 
@@ -247,11 +245,11 @@ namespace CalraNex
                         // both sides; any other tile extends the other side.
                         if (pedraE == "F")
                         {
-                            atualizacao = indicePedraClicada == 27 ? vagas2[1] + ":" + vagas2[1] : vagas2[0] + ":" + PH + "," + sucessora + "," + couraca;
+                            atualizacao = indicePedraClicada == 27 ? vagas2[1] + ":" + vagas2[1] : vagas2[0] + ":" + posicionamento + "," + sucessora + "," + outroNumero;
                         }
                         else
                         {
-                            atualizacao = indicePedraClicada == 54 ? vagas2[0] + ":" + vagas2[0] : PH + "," + sucessora + "," + couraca + ":" + vagas2[1];
+                            atualizacao = indicePedraClicada == 54 ? vagas2[0] + ":" + vagas2[0] : posicionamento + "," + sucessora + "," + outroNumero + ":" + vagas2[1];
                         }
                     }
 
@@ -259,7 +257,7 @@ namespace CalraNex
                     localSettings.SaveSettings("vagasNoTabuleiro", atualizacao);
                     localSettings.SaveSettings("vagasNoTabuleiro2", localSettings.GetSettings("vagasNoTabuleiro"));
 
-                    destinoY = imagemPedra;
+                    imagemColocada = imagemPedra;
 
                 } // das versoes de encaixe que nao e o dormitorio
 
@@ -269,7 +267,7 @@ namespace CalraNex
                 // The opening tile goes to slot 0 as stored. Both branches then open at once: slot
                 // 1 takes the second pip and slot 28 takes the first. For example, "25" opens slot
                 // 1 needing "5" and slot 28 needing "2".
-                string imagemPedra = "P" + p3 + p1 + pedraSelecionada;
+                string imagemPedra = "P" + numeroPedra + orientacao + pedraSelecionada;
 
                 ImageSource bitmap;
 
@@ -293,7 +291,7 @@ namespace CalraNex
                 localSettings.SaveSettings("vagasNoTabuleiro", "PH,1," + pedraSelecionada.Substring(1, 1) + ":PH,28," + pedraSelecionada.Substring(0, 1));
                 localSettings.SaveSettings("vagasNoTabuleiro2", localSettings.GetSettings("vagasNoTabuleiro"));
 
-                destinoY = imagemPedra;
+                imagemColocada = imagemPedra;
             }
 
 
@@ -339,11 +337,11 @@ namespace CalraNex
 
             }
 
-            int aaaa = pedrasPresentes.Length;
+            int tamanho = pedrasPresentes.Length;
 
-            if (aaaa > 0)
+            if (tamanho > 0)
             {
-                localSettings.SaveSettings("pedrasNaMao", pedrasPresentes.Substring(0, aaaa - 1));
+                localSettings.SaveSettings("pedrasNaMao", pedrasPresentes.Substring(0, tamanho - 1));
             }
             else
             {
@@ -353,7 +351,7 @@ namespace CalraNex
 
 
             // Colocar a aresta respectiva da mesa em Jogada
-            var jogada1 = listaMiniPedras[destinoY];
+            var jogada1 = listaMiniPedras[imagemColocada];
             var jogada2 = listaPedrasTabuleiroRandomicas[indicePedraClicada];
             textBoxJogada1.Text = jogada1 + jogada2;
             // This shifts the last-three-moves history. The penultimate moves to the
@@ -394,11 +392,11 @@ namespace CalraNex
             // Both ends are read back after the update. Field 1 is the open slot index and field 2
             // is the pip it needs. A side at "F" has its open slot on the last one of its arm, 27
             // on the left and 54 on the right.
-            var pedrasNoTabuleiro3 = localSettings.GetSettings("vagasNoTabuleiro").ToString();
+            var vagasNoTabuleiro = localSettings.GetSettings("vagasNoTabuleiro").ToString();
 
-            var pedrasNoTabuleiro2 = pedrasNoTabuleiro3.Split(':');
-            var vagasE2 = pedrasNoTabuleiro2[0].Split(',');
-            var vagasD2 = pedrasNoTabuleiro2[1].Split(',');
+            var ladosDasVagas = vagasNoTabuleiro.Split(':');
+            var vagasE2 = ladosDasVagas[0].Split(',');
+            var vagasD2 = ladosDasVagas[1].Split(',');
 
             var dormitorioE = vagasE2[1];
             var dormitorioD = vagasD2[1];
@@ -498,18 +496,18 @@ namespace CalraNex
 
                 localSettings.SaveSettings("terminado", "2");
 
-                string jjj = "";
-                foreach (string jsm in listaFinalPedrasSelecionadas)
+                string listaSalva = "";
+                foreach (string pedra in listaFinalPedrasSelecionadas)
                 {
-                    jjj += jsm + ";";
+                    listaSalva += pedra + ";";
 
-                    if (jsm != "")
+                    if (pedra != "")
                     {
-                        string u1 = jsm.Substring(0, 1);
-                        string u2 = jsm.Substring(1, 1);
+                        string primeiroNumero = pedra.Substring(0, 1);
+                        string segundoNumero = pedra.Substring(1, 1);
 
-                        if (u1 == extremidade1 || u1 == extremidade2 ||
-                            u2 == extremidade1 || u2 == extremidade2)
+                        if (primeiroNumero == extremidade1 || primeiroNumero == extremidade2 ||
+                            segundoNumero == extremidade1 || segundoNumero == extremidade2)
                         {
                             fechou = 0;
                             localSettings.SaveSettings("terminado", "0");
@@ -520,9 +518,9 @@ namespace CalraNex
                 }
 
                 // This trims the trailing ";". Every entry, including empty ones, adds a ";", so
-                // jjj is never empty here.
-                int jotaJotaLen = jjj.Length;
-                localSettings.SaveSettings("listaFinalPedrasSelecionadas", jjj.Substring(0, jotaJotaLen - 1));
+                // listaSalva is never empty here.
+                int tamanhoLista = listaSalva.Length;
+                localSettings.SaveSettings("listaFinalPedrasSelecionadas", listaSalva.Substring(0, tamanhoLista - 1));
 
 
                 // A blocked board ends the round, blanks both open slots and takes one point from
@@ -732,9 +730,9 @@ namespace CalraNex
                 {
                     // As with the first prompt, false is the "Yes" answer. Answering "No" cancels
                     // the whole new game.
-                    bool fff = await DisplayAlert("Configuration", "Do you send the DominoesSOLO.txt for all players?", "No", "Yes");
+                    bool naoEnviar = await DisplayAlert("Configuration", "Do you send the DominoesSOLO.txt for all players?", "No", "Yes");
 
-                    if(fff == false)
+                    if(naoEnviar == false)
                     { 
                     imagemSendReadPlayer1.IsVisible = false;
                     localSettings.SaveSettings("botaoSendConfig", "0");
@@ -837,18 +835,12 @@ namespace CalraNex
         {
             // Each tap changes the scale by 0.1 with no bounds, so repeated taps on zoom-out reach
             // zero or negative scale.
-            double escala = 0;
-            escala = painelMesa.Scale;
-            escala = escala + 0.1;
-            painelMesa.Scale = escala;
+            painelMesa.Scale += 0.1;
         }
 
         private void botaoZoomMenos_Clicked(object sender, EventArgs e)
         {
-            double escala = 0;
-            escala = painelMesa.Scale;
-            escala = escala - 0.1;
-            painelMesa.Scale = escala;
+            painelMesa.Scale -= 0.1;
         }
 
         private void imagemPassei_Tapped(object sender, EventArgs e)
@@ -866,15 +858,13 @@ namespace CalraNex
 
 
 
-            int contadorY = 0, contadorYY = 0;
-
             // Ler Array de vaga do tabuleiro
-            var pedrasNoTabuleiro3 = localSettings.GetSettings("vagasNoTabuleiro").ToString();
+            var vagasNoTabuleiro = localSettings.GetSettings("vagasNoTabuleiro").ToString();
 
 
-            var pedrasNoTabuleiro2 = pedrasNoTabuleiro3.Split(':');
-            var vagasE2 = pedrasNoTabuleiro2[0].Split(',');
-            var vagasD2 = pedrasNoTabuleiro2[1].Split(',');
+            var ladosDasVagas = vagasNoTabuleiro.Split(':');
+            var vagasE2 = ladosDasVagas[0].Split(',');
+            var vagasD2 = ladosDasVagas[1].Split(',');
 
             var dormitorioE = vagasE2[1] == "F" ? "27" : vagasE2[1];
             var dormitorioD = vagasD2[1] == "F" ? "54" : vagasD2[1];
@@ -882,16 +872,13 @@ namespace CalraNex
 
             // Both open slot indexes are parsed here; a side at "F" has its open slot on the last
             // one of its arm. This throws if vagasNoTabuleiro is empty.
-            contadorY = int.Parse(dormitorioE);
-            contadorYY = int.Parse(dormitorioD);
-
             var indiceE = int.Parse(dormitorioE);
             var indiceD = int.Parse(dormitorioD);
 
 
             // Extrair os valores para o caso da pedra passada a falta no tabuleiro
 
-            var pedraPassada1 = listaPedrasTabuleiroRandomicas[contadorY];
+            var pedraPassada1 = listaPedrasTabuleiroRandomicas[indiceE];
             // This pads single-digit slot codes to two characters so the move text has a fixed
             // width. For example, "7" becomes "07".
             if (pedraPassada1.Length == 1)
@@ -899,7 +886,7 @@ namespace CalraNex
                 pedraPassada1 = "0" + pedraPassada1;
             }
 
-            var pedraPassada2 = listaPedrasTabuleiroRandomicas[contadorYY];
+            var pedraPassada2 = listaPedrasTabuleiroRandomicas[indiceD];
             if (pedraPassada2.Length == 1)
             {
                 pedraPassada2 = "0" + pedraPassada2;
@@ -928,24 +915,24 @@ namespace CalraNex
                 localSettings.SaveSettings("numPenultimaJogada2", localSettings.GetSettings("numPenultimaJogada"));
             }
 
-            var temp1 = pedraPassada1 + pedraPassada2;
-            var temp2 = pedraPassada1 + numeroPedraMortoAoPassar;
+            var jogadaPasse = pedraPassada1 + pedraPassada2;
+            var jogadaPasseComMorto = pedraPassada1 + numeroPedraMortoAoPassar;
             // The "0" suffix is meant to make a repeated pass text differ.
-            if (localSettings.GetSettings("numUltimaJogada") == "0" + temp1 || localSettings.GetSettings("numUltimaJogada") == "0" + temp2)
+            if (localSettings.GetSettings("numUltimaJogada") == "0" + jogadaPasse || localSettings.GetSettings("numUltimaJogada") == "0" + jogadaPasseComMorto)
             {
-                temp1 = temp1 + "0";
-                temp2 = temp2 + "0";
+                jogadaPasse = jogadaPasse + "0";
+                jogadaPasseComMorto = jogadaPasseComMorto + "0";
             }
 
             // A pass is stored with a leading "0": the left code followed by either the right code
             // or the drawn-tile code.
             if (numeroPedraMortoAoPassar == "00")
             {
-                localSettings.SaveSettings("numUltimaJogada", "0" + temp1);
+                localSettings.SaveSettings("numUltimaJogada", "0" + jogadaPasse);
             }
             else
             {
-                localSettings.SaveSettings("numUltimaJogada", "0" + temp2);
+                localSettings.SaveSettings("numUltimaJogada", "0" + jogadaPasseComMorto);
             }
             localSettings.SaveSettings("numUltimaJogada2", localSettings.GetSettings("numUltimaJogada"));
 
