@@ -101,17 +101,17 @@ namespace CalraNex
 			//Para descobrir o indexOf da jogada que o player ta informando para posteriormente consultar a posição no tabuleiro
 			string numeroPedra = "";
 			//Para descobrir a parte miniPedra para atualizar o morto
-			string indexOfListaFinalPedrasSelecionadasQueQueroRemoverDoMorto = "";
+			string chaveMiniPedra = "";
 			if (!jogadaComposta)
 			{
 				// If several entries share the same value, the last match wins, because the loop
 				// keeps overwriting the key.
 				foreach (KeyValuePair<string, string> pedra in listaMiniPedras.Where(p => p.Value == fakeMiniPedra))
 				{
-					indexOfListaFinalPedrasSelecionadasQueQueroRemoverDoMorto = pedra.Key;
+					chaveMiniPedra = pedra.Key;
 				}
 				//Pode ter pedra que não tem no tabuleiro porque a posição de cobrir ela não existe, errado
-				if (indexOfListaFinalPedrasSelecionadasQueQueroRemoverDoMorto == "")
+				if (chaveMiniPedra == "")
 				{
 					contadorTentativasErradas++;
 					textBoxJogada2.Text = "";
@@ -121,7 +121,7 @@ namespace CalraNex
 				}
 				// Characters 1 and 2 of the key hold the tile number; when the second is "H" or
 				// "V" the number has only one digit.
-				string horizontalOuVertical = indexOfListaFinalPedrasSelecionadasQueQueroRemoverDoMorto.Substring(1, 2);
+				string horizontalOuVertical = chaveMiniPedra.Substring(1, 2);
 				if (horizontalOuVertical.Substring(1, 1) == "H" || horizontalOuVertical.Substring(1, 1) == "V")
 				{
 					numeroPedra = horizontalOuVertical.Substring(0, 1);
@@ -144,31 +144,22 @@ namespace CalraNex
 			// boneyard, passes the turn and returns without placing a tile.
 			if (textBoxJogada2.Text.Substring(0, 1) == "0")
 			{
-				string fakeMiniPedraMorto;
-				if (textBoxJogada2.Text.Trim().Length == 5)
-				{
-					fakeMiniPedraMorto = textBoxJogada2.Text.Trim().Substring(3, 2);
-				}
-				else
-				{
-					fakeMiniPedraMorto = textBoxJogada2.Text.Trim().Substring(3);
-				}
-				string fakeMiniPedraBuyFromMorto = textBoxJogada2.Text.Trim().Substring(1, 2);
+				string codigoVaga1Digitado = textBoxJogada2.Text.Trim().Substring(1, 2);
 
 				// "vagasNoTabuleiro" holds two open ends as
 				// "kind,position,number:kind,position,number"; here the position of the first end
 				// picks the board slot the bought tile must match. A position of "F" is the last
 				// slot of its arm, 27 for the first end and 54 for the second.
 				string posicaoVaga1 = localSettings.GetSettings("vagasNoTabuleiro").ToString().Split(':')[0].Split(',')[1];
-				int posicaoVagasSend = posicaoVaga1 == "F" ? 27 : Int32.Parse(posicaoVaga1);
-				string getInTheGrid = listaPedrasTabuleiroRandomicas[posicaoVagasSend];
+				int indiceVaga1 = posicaoVaga1 == "F" ? 27 : Int32.Parse(posicaoVaga1);
+				string codigoVaga1 = listaPedrasTabuleiroRandomicas[indiceVaga1];
 				// Board numbers may be stored as one digit, so they are padded to two digits
 				// before comparing with the two characters typed after the leading "0".
-				if (getInTheGrid.Length == 1)
+				if (codigoVaga1.Length == 1)
 				{
-					getInTheGrid = "0" + getInTheGrid;
+					codigoVaga1 = "0" + codigoVaga1;
 				}
-				if (fakeMiniPedraBuyFromMorto != getInTheGrid)
+				if (codigoVaga1Digitado != codigoVaga1)
 				{
 					DependencyService.Get<IAudio>().PlayAudioFile("Error.wav");
 					contadorTentativasErradas++;
@@ -180,17 +171,17 @@ namespace CalraNex
 				//o labelspecialjogada até pode ficar em branco se comprou morto 1 vez
 				if (jogadaComposta)
 				{
-					string fakeMiniPedraMorto2xdoMorto = textBoxJogada2.Text.Trim().Substring(3, 2);
+					string codigoVaga2Digitado = textBoxJogada2.Text.Trim().Substring(3, 2);
 					// A compound move also checks the second open end, whose position comes from
 					// the part after the ":" in "vagasNoTabuleiro".
 					string posicaoVaga2 = localSettings.GetSettings("vagasNoTabuleiro").ToString().Split(':')[1].Split(',')[1];
-					int posicaoVagasSend2x = posicaoVaga2 == "F" ? 54 : Int32.Parse(posicaoVaga2);
-					string getInTheGrid2x = listaPedrasTabuleiroRandomicas[posicaoVagasSend2x];
-					if (getInTheGrid2x.Length == 1)
+					int indiceVaga2 = posicaoVaga2 == "F" ? 54 : Int32.Parse(posicaoVaga2);
+					string codigoVaga2 = listaPedrasTabuleiroRandomicas[indiceVaga2];
+					if (codigoVaga2.Length == 1)
 					{
-						getInTheGrid2x = "0" + getInTheGrid2x;
+						codigoVaga2 = "0" + codigoVaga2;
 					}
-					if (fakeMiniPedraMorto2xdoMorto != getInTheGrid2x)
+					if (codigoVaga2Digitado != codigoVaga2)
 					{
 						DependencyService.Get<IAudio>().PlayAudioFile("Error.wav");
 						contadorTentativasErradas++;
@@ -339,13 +330,11 @@ namespace CalraNex
 
 			string textMinhaJogada = textBoxJogada2.Text.Trim();
 			Image imagem = listaPedrasTabuleiro[indexOfPedrasTabuleiroRandomicas];
-			string numeroPedraTocarNoTabuleiro = imagem.StyleId.Substring(1, 1);
-			string posicaoPedraTocarNoTabuleiro = imagem.StyleId.Substring(2, 2);
-			object tagImagem = imagem.ClassId;
+			string tagImagem = imagem.ClassId;
 			// The last two characters of the selected key are the two pip values used to match the
 			// open ends.
-			int qtdCaractere = indexOfListaFinalPedrasSelecionadasQueQueroRemoverDoMorto.Length - 2;
-			string textoAdicionarNoClassIdCarregado = indexOfListaFinalPedrasSelecionadasQueQueroRemoverDoMorto.Substring(qtdCaractere);
+			int qtdCaractere = chaveMiniPedra.Length - 2;
+			string textoAdicionarNoClassIdCarregado = chaveMiniPedra.Substring(qtdCaractere);
 
 			if (ganhou == 1)
 			{
@@ -356,25 +345,23 @@ namespace CalraNex
 			if (indexOfPedrasTabuleiroRandomicas != 0) //NÃO É IGREJA
 			{
 				string posicionamentoAlternativa = "";
-				int menor = 0;
-				int maior = 0;
+				int numeroVaga1 = 0;
+				int numeroVaga2 = 0;
 				if (tagImagem != null)
 				{
 					string getFirstNumber = textoAdicionarNoClassIdCarregado.Substring(0, 1);
 					string getSecondNumber = textoAdicionarNoClassIdCarregado.Substring(1, 1);
 
-					string tagImagemConverted = tagImagem.ToString();
+					String[] ladosDasVagas = localSettings.GetSettings("vagasNoTabuleiro").ToString().Split(':');
+					String[] vaga1Dados = ladosDasVagas[0].Split(',');
+					String[] vaga2Dados = ladosDasVagas[1].Split(',');
 
-					String[] posicaoQuadradosViraProximoQuadradoViraPedraDesceImagem = localSettings.GetSettings("vagasNoTabuleiro").ToString().Split(':');
-					String[] vaga1Dados = posicaoQuadradosViraProximoQuadradoViraPedraDesceImagem[0].Split(',');
-					String[] vaga2Dados = posicaoQuadradosViraProximoQuadradoViraPedraDesceImagem[1].Split(',');
-
-					menor = Int32.Parse(vaga1Dados[2]);
-					maior = Int32.Parse(vaga2Dados[2]);
+					numeroVaga1 = Int32.Parse(vaga1Dados[2]);
+					numeroVaga2 = Int32.Parse(vaga2Dados[2]);
 
 					// At least one of the tile's pip values must equal the number at one of the
 					// open ends, otherwise the move is rejected.
-					if (getSecondNumber != menor.ToString() && getSecondNumber != maior.ToString() && getFirstNumber != menor.ToString() && getFirstNumber != maior.ToString())
+					if (getSecondNumber != numeroVaga1.ToString() && getSecondNumber != numeroVaga2.ToString() && getFirstNumber != numeroVaga1.ToString() && getFirstNumber != numeroVaga2.ToString())
 					{
 						DependencyService.Get<IAudio>().PlayAudioFile("Error.wav");
 						contadorTentativasErradas++;
@@ -391,8 +378,8 @@ namespace CalraNex
 					// the slot after either one is never touched (55 stands for none after 27).
 					if (indexNextImage < 55)
 					{
-						String teste = listaPedrasTabuleiro[indexNextImage].StyleId.Substring(1, 1);
-						if (teste == "H")
+						String orientacaoProxima = listaPedrasTabuleiro[indexNextImage].StyleId.Substring(1, 1);
+						if (orientacaoProxima == "H")
 						{
 							source = ImageSource.FromFile("PHPosicao.png");
 							posicionamentoAlternativa = "PH";
@@ -404,38 +391,37 @@ namespace CalraNex
 						}
 						listaPedrasTabuleiro[indexNextImage].Source = source;
 					}
-					string orientation = imagem.StyleId.Substring(5, 1);
-					string tagTestDigit1A = getFirstNumber + getSecondNumber; //F
-					string tagTestDigit1B = getSecondNumber + getFirstNumber; //N
-					string tagTestDigit2A = "";
-					string tagTestDigit2B = "";
+					string pedraNaOrdem = getFirstNumber + getSecondNumber; //F
+					string pedraInvertida = getSecondNumber + getFirstNumber; //N
+					string outroNumeroNaOrdem = "";
+					string outroNumeroInvertida = "";
 					// The half that touches the open end is kept, and the other half becomes the
 					// new open number on the next slot.
-					if (tagTestDigit1A.Substring(1, 1) == tagImagemConverted)
+					if (pedraNaOrdem.Substring(1, 1) == tagImagem)
 					{
 						if (indexNextImage < 55)
 						{
-							tagTestDigit2A = tagTestDigit1A.Substring(0, 1);
-							listaPedrasTabuleiro[indexNextImage].ClassId = tagTestDigit2A;
+							outroNumeroNaOrdem = pedraNaOrdem.Substring(0, 1);
+							listaPedrasTabuleiro[indexNextImage].ClassId = outroNumeroNaOrdem;
 						}
 					}
 					else
 					{
 						if (indexNextImage < 55)
 						{
-							tagTestDigit2B = tagTestDigit1B.Substring(0, 1);
-							listaPedrasTabuleiro[indexNextImage].ClassId = tagTestDigit2B;
+							outroNumeroInvertida = pedraInvertida.Substring(0, 1);
+							listaPedrasTabuleiro[indexNextImage].ClassId = outroNumeroInvertida;
 						}
 					}
 
-					ImageSource source2 = ImageSource.FromFile(indexOfListaFinalPedrasSelecionadasQueQueroRemoverDoMorto + ".png");
+					ImageSource source2 = ImageSource.FromFile(chaveMiniPedra + ".png");
 					imagem.Source = source2;
 					imagem.ClassId = null;
 
 					//Atualiza pedrasNoTabuleiro
 					String pedrasDoTabuleiroAtual = localSettings.GetSettings("pedrasNoTabuleiro").ToString();
 					localSettings.SaveSettings("pedrasNoTabuleiro2", localSettings.GetSettings("pedrasNoTabuleiro"));
-					localSettings.SaveSettings("pedrasNoTabuleiro", pedrasDoTabuleiroAtual + ";" + indexOfListaFinalPedrasSelecionadasQueQueroRemoverDoMorto + "," + indexImage.ToString());
+					localSettings.SaveSettings("pedrasNoTabuleiro", pedrasDoTabuleiroAtual + ";" + chaveMiniPedra + "," + indexImage.ToString());
 
 					//Atualiza posições vagas no tabuleiro
 					String vagasTabuleiro = localSettings.GetSettings("vagasNoTabuleiro").ToString();
@@ -446,38 +432,38 @@ namespace CalraNex
 					String vaga2Inteiro = vagasTabuleiroDividedVaga2[1];
 					string finalPosicaoDuasVagas = "";
 
-					string teste124 = "";
-					if (tagTestDigit2A != "")
+					string outroNumero = "";
+					if (outroNumeroNaOrdem != "")
 					{
-						teste124 = tagTestDigit2A;
+						outroNumero = outroNumeroNaOrdem;
 					}
 					else
 					{
-						teste124 = tagTestDigit2B;
+						outroNumero = outroNumeroInvertida;
 					}
 					//Quando o número do tabuleiro atual de qualquer vaga for "F" ou seja é a última pedra de uma ponta do tabuleiro então %, se não extraio os digitos jah gravados e substituo
 					if (vaga1Inteiro != "F" && vaga2Inteiro != "F")
 					{
-						string numeroTenteADescobrirNumeroDaVaga = "";
+						string novaPosicao = "";
 						// Slots 27 and 54 end each arm of the board, so the open end there is
 						// marked "F" instead of a position.
 						if (indexNextImage == 27 || indexNextImage == 54)
 						{
-							numeroTenteADescobrirNumeroDaVaga = "F";
+							novaPosicao = "F";
 						}
 						else
 						{
-							numeroTenteADescobrirNumeroDaVaga = indexNextImage.ToString();
+							novaPosicao = indexNextImage.ToString();
 						}
 						// Only the open end whose position equals the slot just filled is
 						// rewritten; the other end is copied unchanged.
 						if (Int32.Parse(vaga1Inteiro) == indexImage)
 						{
-							finalPosicaoDuasVagas = posicionamentoAlternativa + "," + numeroTenteADescobrirNumeroDaVaga + "," + teste124 + ":" + vagasTabuleiroDivided[1];
+							finalPosicaoDuasVagas = posicionamentoAlternativa + "," + novaPosicao + "," + outroNumero + ":" + vagasTabuleiroDivided[1];
 						}
 						if (Int32.Parse(vaga2Inteiro) == indexImage)
 						{
-							finalPosicaoDuasVagas = vagasTabuleiroDivided[0] + ":" + posicionamentoAlternativa + "," + numeroTenteADescobrirNumeroDaVaga + "," + teste124;
+							finalPosicaoDuasVagas = vagasTabuleiroDivided[0] + ":" + posicionamentoAlternativa + "," + novaPosicao + "," + outroNumero;
 						}
 					}
 					else
@@ -487,11 +473,11 @@ namespace CalraNex
 						// both halves; any other tile's new end goes into the other half.
 						if (vaga1Inteiro == "F")
 						{
-							finalPosicaoDuasVagas = indexImage == 27 ? vagasTabuleiroDivided[1] + ":" + vagasTabuleiroDivided[1] : vagasTabuleiroDivided[0] + ":" + posicionamentoAlternativa + "," + indexNextImage + "," + teste124;
+							finalPosicaoDuasVagas = indexImage == 27 ? vagasTabuleiroDivided[1] + ":" + vagasTabuleiroDivided[1] : vagasTabuleiroDivided[0] + ":" + posicionamentoAlternativa + "," + indexNextImage + "," + outroNumero;
 						}
 						else
 						{
-							finalPosicaoDuasVagas = indexImage == 54 ? vagasTabuleiroDivided[0] + ":" + vagasTabuleiroDivided[0] : posicionamentoAlternativa + "," + indexNextImage + "," + teste124 + ":" + vagasTabuleiroDivided[1];
+							finalPosicaoDuasVagas = indexImage == 54 ? vagasTabuleiroDivided[0] + ":" + vagasTabuleiroDivided[0] : posicionamentoAlternativa + "," + indexNextImage + "," + outroNumero + ":" + vagasTabuleiroDivided[1];
 						}
 					}
 
@@ -508,7 +494,7 @@ namespace CalraNex
 			}
 			else //É IGREJA
 			{
-				ImageSource source2 = ImageSource.FromFile(indexOfListaFinalPedrasSelecionadasQueQueroRemoverDoMorto + ".png");
+				ImageSource source2 = ImageSource.FromFile(chaveMiniPedra + ".png");
 				listaPedrasTabuleiro[indexOfPedrasTabuleiroRandomicas].Source = source2;
 
 				ImageSource source1 = ImageSource.FromFile("PHPosicao.png");
@@ -522,7 +508,7 @@ namespace CalraNex
 
 				//Atualiza pedrasNoTabuleiro
 				localSettings.SaveSettings("pedrasNoTabuleiro2", localSettings.GetSettings("pedrasNoTabuleiro"));
-				localSettings.SaveSettings("pedrasNoTabuleiro", indexOfListaFinalPedrasSelecionadasQueQueroRemoverDoMorto + ",0");
+				localSettings.SaveSettings("pedrasNoTabuleiro", chaveMiniPedra + ",0");
 				//Atualiza posições vagas no tabuleiro
 				localSettings.SaveSettings("vagasNoTabuleiro2", localSettings.GetSettings("vagasNoTabuleiro"));
 				// Example: an opening tile ending in "35" gives "PH,1,5:PH,28,3".
@@ -817,7 +803,7 @@ namespace CalraNex
 						fakeMiniPedra = listaMorto[i].ClassId.ToString().Substring(1);
 						if (numeroPedra == fakeMiniPedra)
 						{
-							((ColumnDefinitionCollection)gridMorto.ColumnDefinitions)[i].Width = new GridLength(0);
+							gridMorto.ColumnDefinitions[i].Width = new GridLength(0);
 							listaMorto[i].Source = null;
 							listaMorto[i].ClassId = "0";
 							mortoAtualizado = true;
