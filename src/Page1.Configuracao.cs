@@ -192,7 +192,7 @@ namespace CalraNex
             textBlockScorePlayer3.Text = player3.ToString();
             textBlockScorePlayer4.Text = player4.ToString();
 
-            // The game number is reset before line 192 reads it back for the label.
+            // The game number is reset before the label below reads it back.
             localSettings.SaveSettings("numeroJogo", "0");
 
             imagemAddRemovePlayer2.IsVisible = false;
@@ -504,7 +504,7 @@ namespace CalraNex
             // Resets to the starting layout. The first 7 board columns share the width equally and
             // columns 7 to 27 collapse to zero. The out-of-play grid shows 21 columns and hides
             // the last 7.
-            var tamAbsolutoBrancas = new GridLength(1, GridUnitType.Star); ;
+            var tamAbsolutoBrancas = new GridLength(1, GridUnitType.Star);
             for (int i = 0; i < 7; i++)
             {
                 gridPedrasPrincipal.ColumnDefinitions[i].Width = tamAbsolutoBrancas;
@@ -691,8 +691,7 @@ namespace CalraNex
                         break;
                 }
 
-                ImageSource source104 = ImageSource.FromFile(jogadorConfere);
-                ButtonMapaPlayers.Source = source104;
+                ButtonMapaPlayers.Source = ImageSource.FromFile(jogadorConfere);
                 localSettings.SaveSettings("jogadorDaVez", localSettings.GetSettings("jogadorDaVez2"));
             }
 
@@ -729,14 +728,14 @@ namespace CalraNex
             string pedrasNoTabuleiro = localSettings.GetSettings("pedrasNoTabuleiro" + copia).ToString();
             if (pedrasNoTabuleiro != "")
             {
-                string[] listaPedras = pedrasNoTabuleiro.Split(';');
-                foreach (string pedra in listaPedras)
+                string[] pedras = pedrasNoTabuleiro.Split(';');
+                foreach (string pedra in pedras)
                 {
-                    string[] listaPedra = pedra.Split(',');
-                    if (listaPedra[0] != "")
+                    string[] partes = pedra.Split(',');
+                    if (partes[0] != "")
                     {
-                        ImageSource source3 = ImageSource.FromFile(listaPedra[0] + ".png");
-                        listaPedrasTabuleiro[int.Parse(listaPedra[1])].Source = source3;
+                        ImageSource source3 = ImageSource.FromFile(partes[0] + ".png");
+                        listaPedrasTabuleiro[int.Parse(partes[1])].Source = source3;
                     }
                 }
             }

@@ -70,18 +70,17 @@ namespace CalraNex
                }
             }
             Image imagemTappedComprar = (Image) sender;
-            string segundaParteDoClassIdComprar = imagemTappedComprar.ClassId.ToString();
+            string classIdComprar = imagemTappedComprar.ClassId.ToString();
             // Boneyard ClassId is split the same way: a "0"/"1" selected flag, then the tile
             // number.
-            string[] partesDoClassIdComprar = {segundaParteDoClassIdComprar.Substring(0,1), segundaParteDoClassIdComprar.Substring(1)};
+            string[] partesDoClassIdComprar = {classIdComprar.Substring(0,1), classIdComprar.Substring(1)};
             // Flag "0" means the tile is not selected yet, so this tap selects it; any other flag
             // deselects it.
             if(partesDoClassIdComprar[0] == "0")
             {
                DependencyService.Get<IAudio>().PlayAudioFile("ClickPedraMorto.wav");
                LimpaAzulMorto();
-               Xamarin.Forms.ImageSource imagemAux = Xamarin.Forms.ImageSource.FromFile("ImagemMortoSelecionado.png");
-               imagemTappedComprar.Source = imagemAux;
+               imagemTappedComprar.Source = Xamarin.Forms.ImageSource.FromFile("ImagemMortoSelecionado.png");
                imagemTappedComprar.ClassId = "1" + partesDoClassIdComprar[1];
                if(temQueComprar && vagasNoTabuleiro.Count > 0)
                {
@@ -94,8 +93,7 @@ namespace CalraNex
             }
             else
             {
-               Xamarin.Forms.ImageSource imagemAux = Xamarin.Forms.ImageSource.FromFile("ImagemMorto.png");
-               imagemTappedComprar.Source = imagemAux;
+               imagemTappedComprar.Source = Xamarin.Forms.ImageSource.FromFile("ImagemMorto.png");
                LimpaAzulMorto();
                imagemConfirmaMorto.IsVisible = false;
                numPedraMortoSelecionada = "";
@@ -130,11 +128,8 @@ namespace CalraNex
          {
             if(listaPedras[i].Source == null)
             {
-               GridLength larguraUmAuto = new GridLength(1, GridUnitType.Star);
-               int vagaNula = i;
-               gridPedrasPrincipal.ColumnDefinitions[vagaNula].Width = larguraUmAuto;
-               Xamarin.Forms.ImageSource imagemAux = Xamarin.Forms.ImageSource.FromFile("Pedra" + numPedraMortoSelecionada + ".png");
-               listaPedras[i].Source = imagemAux;
+               gridPedrasPrincipal.ColumnDefinitions[i].Width = new GridLength(1, GridUnitType.Star);
+               listaPedras[i].Source = Xamarin.Forms.ImageSource.FromFile("Pedra" + numPedraMortoSelecionada + ".png");
                listaPedras[i].ClassId = "0" + numPedraMortoSelecionada;
                // Only the first empty hand slot is filled. If none is free, the tile leaves the
                // boneyard without reaching the hand.
@@ -183,12 +178,12 @@ namespace CalraNex
          // position 1 and the open number at position 2; e.g. "x,3,5:y,9,2" gives indices 3 and 9
          // and numbers 5 and 2.
          string[] laterais = localSettings.GetSettings("vagasNoTabuleiro").ToString().Split(':');
-            string[] numberDaVagaEsquerda = laterais[0].Split(',');
-            string[] numberDaVagaDireira = laterais[1].Split(',');
-            string vagaEsquerda = numberDaVagaEsquerda[1];
-            string vagaDireita = numberDaVagaDireira[1];
-            umaDasVagas = numberDaVagaEsquerda[2];
-            outraVaga = numberDaVagaDireira[2];
+            string[] dadosVagaEsquerda = laterais[0].Split(',');
+            string[] dadosVagaDireita = laterais[1].Split(',');
+            string vagaEsquerda = dadosVagaEsquerda[1];
+            string vagaDireita = dadosVagaDireita[1];
+            umaDasVagas = dadosVagaEsquerda[2];
+            outraVaga = dadosVagaDireita[2];
             indiceUmaDasVagas = vagaEsquerda;
             indiceOutraVaga = vagaDireita;
          // The block or pass state is assumed first and is cleared below as soon as any hand tile
@@ -203,11 +198,11 @@ namespace CalraNex
             passou = 1;
          }
          // Reads back the hand just saved, so it includes the drawn tile.
-         string[] pedrasMaoQneOutroPassou = localSettings.GetSettings("pedrasNaMao").ToString().Split(';');
-         foreach(string pedraQneOutroPassou in pedrasMaoQneOutroPassou)
+         string[] pedrasNaMaoSalvas = localSettings.GetSettings("pedrasNaMao").ToString().Split(';');
+         foreach(string pedraNaMao in pedrasNaMaoSalvas)
          {
-            int numeroPedraQneOutroPassou = int.Parse(pedraQneOutroPassou);
-            string pedra = listaFinalPedrasSelecionadas[numeroPedraQneOutroPassou - 1];
+            int numeroPedraNaMao = int.Parse(pedraNaMao);
+            string pedra = listaFinalPedrasSelecionadas[numeroPedraNaMao - 1];
             // An empty entry in listaFinalPedrasSelecionadas is ignored when looking for a match.
             if(pedra != "")
             {

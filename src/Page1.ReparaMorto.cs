@@ -27,22 +27,22 @@ namespace CalraNex
 			}
 
 			int n;
-			string h = localSettings.GetSettings("pedrasNoMorto2").ToString();
-			if (h != "")
+			string pedrasNoMorto2 = localSettings.GetSettings("pedrasNoMorto2").ToString();
+			if (pedrasNoMorto2 != "")
 			{
 				// Each ';'-separated entry fills the next slot from 0 upward; more than 28 entries
 				// would overrun listaMorto.
-				string[] numbers = h.Split (';');
-				int p = 0;
+				string[] numbers = pedrasNoMorto2.Split (';');
+				int coluna = 0;
 				foreach (string num in numbers) 
 				{
 					n = int.Parse (num);
 
 					// Stored with a leading "0", so tile 5 becomes "05".
-					listaMorto [p].ClassId = "0" + n.ToString ();
+					listaMorto [coluna].ClassId = "0" + n.ToString ();
 					ImageSource foto = ImageSource.FromFile ("ImagemMorto.png");
-					listaMorto[p].Source = foto;
-					p++;
+					listaMorto[coluna].Source = foto;
+					coluna++;
 				}
 			}
 			localSettings.SaveSettings ("pedrasNoMorto", localSettings.GetSettings ("pedrasNoMorto2"));
